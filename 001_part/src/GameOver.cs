@@ -1,0 +1,10 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+
+/// <summary>
+/// Holds a reference to the GameController.
+/// </summary>
+public class GameOver : MonoBehaviour {
+	public GameController GameC;
+}

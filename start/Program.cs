@@ -1,0 +1,140 @@
+// The start: registers the scenes with their builders, loads scene 0 and reads console commands, one a line, running a frame after each.
+using System;
+using System.Collections;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.UI;
+
+public static class Program
+{
+	public static void Main()
+	{
+		Register();
+		string line;
+		while (!Engine.quitRequested && (line = Console.ReadLine()) != null && line.Trim() != "quit")
+			Do(line);
+	}
+
+	static bool registered;
+
+	/// <summary>Registers the scenes in build order and loads scene 0.</summary>
+	public static void Register()
+	{
+		if (!registered)
+		{
+			registered = true;
+			Engine.AddScene("Splash", Scenes.SplashScene);
+			Engine.AddScene("Main", Scenes.MainScene);
+			Engine.AddScene("GamePlay", Scenes.GamePlayScene);
+			Engine.AddScene("Leaderboard", () => { });
+		}
+		Application.LoadLevel(0);
+		Engine.Step();
+	}
+
+	public static void Do(string line)
+	{
+		string[] words = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+		if (words.Length == 0) return;
+		if (words[0] == "wait")
+		{
+			float end = Time.time + float.Parse(words[1], System.Globalization.CultureInfo.InvariantCulture);
+			for (int n = 0; Time.time < end && n < 1000000 && !Engine.quitRequested; n++) Engine.Step();
+			return;
+		}
+		if (words[0] == "show")
+		{
+			Show(words.Length > 1 ? string.Join(" ", words.Skip(1)) : null);
+			return;
+		}
+		if (words[0] == "key") Engine.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), words[1]));
+		else Call(words);
+		Engine.Step();
+	}
+
+	/// <summary>
+	/// Calls a public method on the object of that name (active first), its components in order and then the
+	/// GameObject itself; with no such object, a public static method of the class of that name.
+	/// </summary>
+	static void Call(string[] words)
+	{
+		for (int i = words.Length - 1; i >= 1; i--)
+		{
+			string objectName = string.Join(" ", words.Take(i)), method = words[i];
+			string arg = i + 1 < words.Length ? string.Join(" ", words.Skip(i + 1)) : null;
+			GameObject go = GameObject.Find(objectName) ?? Engine.Scene().FirstOrDefault(g => g.name == objectName);
+			object[] targets = go != null ? go.GetComponents<Component>().Cast<object>().Concat(new[] { go }).ToArray()
+				: i == 1 ? new object[] { Type(objectName) }.Where(t => t != null).ToArray() : new object[0];
+			foreach (object target in targets)
+			{
+				Type type = target as Type ?? target.GetType();
+				BindingFlags flags = BindingFlags.Public | (target is Type ? BindingFlags.Static | BindingFlags.FlattenHierarchy : BindingFlags.Instance);
+				object[] args = null;
+				MethodInfo m = type.GetMethods(flags).FirstOrDefault(x => x.Name == method && (args = Arguments(x, arg)) != null);
+				if (m == null) continue;
+				object result = Engine.Run(() => m.Invoke(target is Type ? null : target, args));
+				if (result is IEnumerator routine && target is MonoBehaviour mb) mb.StartCoroutine(routine);
+				else if (result != null) Console.WriteLine(result);
+				return;
+			}
+		}
+		Console.WriteLine("no such object and method: " + string.Join(" ", words));
+	}
+
+	/// <summary>The argument converted to the method's first parameter, the rest left at their defaults; null when it does not fit.</summary>
+	static object[] Arguments(MethodInfo m, string arg)
+	{
+		ParameterInfo[] ps = m.GetParameters();
+		if (ps.Count(p => !p.IsOptional) > (arg == null ? 0 : 1) || (arg != null && ps.Length == 0)) return null;
+		try
+		{
+			return ps.Select((p, k) => k == 0 && arg != null ? Convert.ChangeType(arg, p.ParameterType, System.Globalization.CultureInfo.InvariantCulture) : p.DefaultValue).ToArray();
+		}
+		catch (FormatException) { return null; }
+		catch (InvalidCastException) { return null; }
+	}
+
+	static Type Type(string name)
+	{
+		return new[] { typeof(GameController).Assembly, typeof(Engine).Assembly }.SelectMany(a => a.GetTypes()).FirstOrDefault(t => t.Name == name);
+	}
+
+	static string Path(Transform t) { return t.parent == null ? t.gameObject.name : Path(t.parent) + "/" + t.gameObject.name; }
+
+	static bool Visible(Transform t)
+	{
+		for (; t != null; t = t.parent)
+		{
+			CanvasGroup group = t.gameObject.GetComponent<CanvasGroup>();
+			if (group != null && group.alpha == 0) return false;
+		}
+		return true;
+	}
+
+	static IEnumerable Tree(Transform t)
+	{
+		yield return t;
+		for (int i = 0; i < t.childCount; i++)
+			foreach (object c in Tree(t.GetChild(i))) yield return c;
+	}
+
+	/// <summary>Prints the open menus and popups, and every Text a person would see, under the object or in the scene.</summary>
+	static void Show(string under)
+	{
+		GameObject top = under == null ? null : GameObject.Find(under);
+		var all = (top != null ? new[] { top } : Engine.Scene().Where(g => g.transform.parent == null))
+			.SelectMany(g => Tree(g.transform).Cast<Transform>()).Where(t => t.gameObject.activeInHierarchy && Visible(t)).ToList();
+		foreach (Transform t in all)
+		{
+			CanvasGroup group = t.gameObject.GetComponent<CanvasGroup>();
+			if (group != null && group.alpha > 0) Console.WriteLine("open: " + Path(t));
+			if (t.gameObject.GetComponent<PopUp>() != null) Console.WriteLine("popup: " + Path(t));
+		}
+		foreach (Transform t in all)
+		{
+			Text text = t.gameObject.GetComponent<Text>();
+			if (text != null && text.enabled && text.alpha > 0 && !string.IsNullOrEmpty(text.text)) Console.WriteLine(Path(t) + ": " + text.text.Replace("\n", " "));
+		}
+	}
+}

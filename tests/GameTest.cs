@@ -1,0 +1,39 @@
+using System;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>
+/// Each test starts with empty prefs and loads scene 0 through the start's scenes; the engine's state is shared.
+/// </summary>
+public abstract class GameTest
+{
+	static GameTest()
+	{
+		Environment.SetEnvironmentVariable("PLAYERPREFS", Path.Combine(Path.GetTempPath(), "game-tests-prefs.txt"));
+	}
+
+	protected GameTest()
+	{
+		PlayerPrefs.DeleteAll();
+		Engine.quitRequested = false;
+		Program.Register();
+	}
+
+	protected static void Do(params string[] lines) { foreach (string line in lines) Program.Do(line); }
+
+	protected static T Find<T>() where T : UnityEngine.Object { return UnityEngine.Object.FindObjectOfType<T>(); }
+
+	protected static string Text(string path)
+	{
+		string[] names = path.Split('/');
+		Transform t = GameObject.Find(names[0]).transform;
+		foreach (string name in names.Skip(1))
+			t = Enumerable.Range(0, t.childCount).Select(t.GetChild).First(c => c.gameObject.name == name);
+		return t.gameObject.GetComponent<Text>().text;
+	}
+}

@@ -11,7 +11,7 @@ namespace UnityEngine
 	public class Object
 	{
 		public string name;
-		[NonSerialized] internal bool destroyed;
+		[NonSerialized] internal bool destroyed, dying;
 
 		public static bool operator ==(Object a, Object b)
 		{
@@ -428,6 +428,7 @@ namespace UnityEngine
 		internal static void Destroy(Object obj, float t)
 		{
 			if (obj is null) return;
+			if (t <= 0) obj.dying = true;
 			doomed.Add(new KeyValuePair<Object, float>(obj, t > 0 ? Time.time + t : -1f));
 		}
 
@@ -541,7 +542,7 @@ namespace UnityEngine
 
 			List<Behaviour> live = Components(true).OfType<Behaviour>().Where(b => b.awoken).ToList();
 			foreach (Behaviour b in live.Where(b => !b.started))
-				if (b.Live) { b.started = true; Call(b, "Start"); }
+				if (b.Live && !b.gameObject.transform.root.gameObject.dying) { b.started = true; Call(b, "Start"); }
 			foreach (Component c in Components(true).ToList()) if (!c.destroyed) c.Tick();
 			Physics.Contacts();
 			foreach (Behaviour b in live) if (b.Live && b.started) Call(b, "Update");

@@ -26,6 +26,30 @@ public abstract class GameTest
 
 	protected static void Do(params string[] lines) { foreach (string line in lines) Program.Do(line); }
 
+	protected static void ToMain() { Do("wait 0.5"); }
+
+	protected static GameController GC { get { return Find<GameController>(); } }
+
+	/// <summary>The menus and task panels whose CanvasGroup is open.</summary>
+	protected static string[] Open()
+	{
+		return GC.Menues.Concat(GC.Tasks).Where(m => m.GetComponent<CanvasGroup>().alpha == 1 && m.transform.parent.GetComponent<CanvasGroup>()?.alpha != 0)
+			.Select(m => m.name).ToArray();
+	}
+
+	protected static GameObject Named(string name) { return Engine.Scene().FirstOrDefault(g => g.name == name); }
+
+	/// <summary>What the game prints while the commands run.</summary>
+	protected static string Output(params string[] lines)
+	{
+		TextWriter before = Console.Out;
+		var writer = new StringWriter();
+		Console.SetOut(writer);
+		try { Do(lines); }
+		finally { Console.SetOut(before); }
+		return writer.ToString();
+	}
+
 	protected static T Find<T>() where T : UnityEngine.Object { return UnityEngine.Object.FindObjectOfType<T>(); }
 
 	protected static string Text(string path)
@@ -36,4 +60,6 @@ public abstract class GameTest
 			t = Enumerable.Range(0, t.childCount).Select(t.GetChild).First(c => c.gameObject.name == name);
 		return t.gameObject.GetComponent<Text>().text;
 	}
+
+	protected static PopUp Popup(string name) { return Named(name)?.GetComponent<PopUp>(); }
 }

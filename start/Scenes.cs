@@ -96,7 +96,7 @@ public static class Scenes
 		ui.DinoRenders = Sprites(dinos);
 		ui.LoadingObj = Prefab("Loading", typeof(RectTransform), typeof(Loading));
 		Go("ButtonClickActions", null, typeof(ButtonClickActions), typeof(AudioSource));
-		Go("GunStore", gc.Menues[4].transform, typeof(GunStore));
+		gc.Menues[4].AddComponent<GunStore>();
 		Go("UIEffects", canvas.transform, typeof(UIEffects));
 		var tutorial = Go("TutorialGame", canvas.transform, typeof(TutorialGame)).GetComponent<TutorialGame>();
 		tutorial.Steps = new[] { "step_1", "step_2", "step_3" }.Select(n => Go(n, tutorial.transform, typeof(CanvasGroup))).ToArray();

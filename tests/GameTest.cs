@@ -28,6 +28,13 @@ public abstract class GameTest
 
 	protected static void ToMain() { Do("wait 0.5"); }
 
+	/// <summary>From the main menu through the season, the series, the gun store and PlayGame into the level.</summary>
+	protected static void ToLevel(string season, string series)
+	{
+		ToMain();
+		Do("UIManager SelectSeason " + season, "UIManager Draw " + series, "UIManager EquipAction", "GunStore BuyGun", "UIManager PlayGame", "wait 0.1");
+	}
+
 	protected static GameController GC { get { return Find<GameController>(); } }
 
 	/// <summary>The menus and task panels whose CanvasGroup is open.</summary>

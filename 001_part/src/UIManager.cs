@@ -178,7 +178,22 @@ public class UIManager : MonoBehaviour
         print("Season : " + PlayerPrefs.GetString("GPSeason"));
         print("Series : " + PlayerPrefs.GetString("GPSeries"));
         print("Level : " + level);
+        PlayerPrefs.SetInt(PlayerPrefs.GetString("GPSeason") + PlayerPrefs.GetString("GPSeries") + "_Level", level);
         DrawUI(PlayerPrefs.GetString("GPSeason"), series, level);
+    }
+
+    /// <summary>
+    /// A season button: stores the season and opens level selection on the chosen series, or on a
+    /// first run on the first series of the data.
+    /// </summary>
+    public void SelectSeason(string season)
+    {
+        PlayerPrefs.SetString("GPSeason", season);
+        string series = PlayerPrefs.GetString("GPSeries");
+        if (series == "")
+            series = GameData.AllSeason[0].getSeriesWithID(0).Name;
+        GC.OpenMenu("LevelSelection");
+        Draw(series);
     }
 
     public void PlayGame()

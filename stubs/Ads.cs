@@ -51,11 +51,8 @@ namespace Heyzap
 		public static bool available;
 		public static void Fetch() { available = true; }
 		public static bool IsAvailable() { return available; }
-		public static void Show()
-		{
-			available = false;
-			Console.WriteLine("ads: heyzap video shown");
-		}
+		/// <summary>Videos are fetched again on their own, so one stays available.</summary>
+		public static void Show() { Console.WriteLine("ads: heyzap video shown"); }
 	}
 
 	public static class HZInterstitialAd

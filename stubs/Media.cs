@@ -147,6 +147,7 @@ namespace UnityEngine
 		internal override void Tick()
 		{
 			float dt = Time.deltaTime;
+			live.RemoveAll(p => p.energy <= 0);
 			for (int i = 0; i < live.Count; i++)
 			{
 				Particle p = live[i];
@@ -161,7 +162,6 @@ namespace UnityEngine
 				}
 				live[i] = p;
 			}
-			live.RemoveAll(p => p.energy <= 0);
 			if (!emit) return;
 			for (owed += emissionRate * dt; owed >= 1; owed--)
 				live.Add(new Particle { position = transform.position, velocity = transform.rotation * localVelocity, energy = maxEnergy });

@@ -21,6 +21,8 @@ public abstract class GameTest
 	{
 		PlayerPrefs.DeleteAll();
 		Engine.quitRequested = false;
+		GamePlayController.isOver = false;
+		Animal.Alert = false;
 		Program.Register();
 	}
 

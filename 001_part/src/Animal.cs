@@ -73,9 +73,9 @@ public class Animal : MonoBehaviour {
 			NavMeshHit hit;		
 			Vector3 dest = Random.insideUnitSphere * walkRadius;
 
-		if (PlayerPrefs.GetString ("CurrentSeries") == "Sniper") {			
+		if (PlayerPrefs.GetString ("GPSeries") == "Sniper") {			
 						dest += transform.position;
-				} else if (PlayerPrefs.GetString ("CurrentSeries") == "Rifle") {
+				} else if (PlayerPrefs.GetString ("GPSeries") == "Rifle") {
 					print("Distance : "+ Vector3.Distance(player.transform.position, this.transform.position)) ;
 				if (Vector3.Distance (player.transform.position, this.transform.position)> 40f) {
 					walkRadius = 25f;

@@ -82,12 +82,9 @@ public static class Scenes
 			.Select(n => Go(n, canvas.transform, typeof(CanvasGroup))).ToArray();
 		Transform tasks = gc.Menues[3].transform;
 		gc.Tasks = new[] { "DailyTasks", "GameAch" }.Select(n => Go(n, tasks, typeof(CanvasGroup))).ToArray();
-		string[] taskTypes = { "Allosaurus", "T_rex", "timer" };
-		for (int i = 0; i < taskTypes.Length; i++)
-			Go("DailyTask" + (i + 1), gc.Tasks[0].transform, typeof(DailyTaskComponent), typeof(AudioSource)).GetComponent<DailyTaskComponent>().typeOfTask = taskTypes[i];
-		string[] achTypes = { "Allosaurus", "ach_level", "ach_cash", "ach_gold" };
-		for (int i = 0; i < achTypes.Length; i++)
-			Go("Achievement" + (i + 1), gc.Tasks[1].transform, typeof(GameAchievementComponents), typeof(AudioSource)).GetComponent<GameAchievementComponents>().typeOfAchievement = achTypes[i];
+		tasks.gameObject.AddComponent<TasksLoader>();
+		for (int i = 1; i <= 3; i++) Go("DailyTask" + i, gc.Tasks[0].transform, typeof(DailyTaskComponent), typeof(AudioSource));
+		for (int i = 1; i <= 4; i++) Go("Achievement" + i, gc.Tasks[1].transform, typeof(GameAchievementComponents), typeof(AudioSource));
 		Go("TasksBadge", canvas.transform, typeof(Animator)).tag = "Tasks";
 		gc.LiveDeerObj = Go("LiveDeerObj", canvas.transform);
 

@@ -1,6 +1,7 @@
 // The start: registers the scenes with their builders, loads scene 0 and reads console commands, one a line, running a frame after each.
 using System;
 using System.Collections;
+using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
@@ -39,7 +40,8 @@ public static class Program
 		if (words.Length == 0) return;
 		if (words[0] == "wait")
 		{
-			float end = Time.time + float.Parse(words[1], System.Globalization.CultureInfo.InvariantCulture);
+			float.TryParse(words.Length > 1 ? words[1] : "", System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out float seconds);
+			float end = Time.time + seconds;
 			for (int n = 0; Time.time < end && n < 1000000 && !Engine.quitRequested; n++) Engine.Step();
 			return;
 		}
@@ -48,8 +50,9 @@ public static class Program
 			Show(words.Length > 1 ? string.Join(" ", words.Skip(1)) : null);
 			return;
 		}
-		if (words[0] == "key") Engine.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), words[1]));
-		else Call(words);
+		if (words[0] != "key") Call(words);
+		else if (words.Length > 1 && Enum.TryParse(words[1], out KeyCode key)) Engine.PressKey(key);
+		else Console.WriteLine("keys: " + string.Join(", ", Enum.GetNames(typeof(KeyCode))));
 		Engine.Step();
 	}
 
@@ -65,7 +68,7 @@ public static class Program
 			string arg = i + 1 < words.Length ? string.Join(" ", words.Skip(i + 1)) : null;
 			GameObject go = GameObject.Find(objectName) ?? Engine.Scene().FirstOrDefault(g => g.name == objectName);
 			object[] targets = go != null ? go.GetComponents<Component>().Cast<object>().Concat(new[] { go }).ToArray()
-				: i == 1 ? new object[] { Type(objectName) }.Where(t => t != null).ToArray() : new object[0];
+				: i == 1 ? new object[] { FindType(objectName) }.Where(t => t != null).ToArray() : new object[0];
 			foreach (object target in targets)
 			{
 				Type type = target as Type ?? target.GetType();
@@ -95,7 +98,7 @@ public static class Program
 		catch (InvalidCastException) { return null; }
 	}
 
-	static Type Type(string name)
+	static Type FindType(string name)
 	{
 		return new[] { typeof(GameController).Assembly, typeof(Engine).Assembly }.SelectMany(a => a.GetTypes()).FirstOrDefault(t => t.Name == name);
 	}
@@ -112,19 +115,18 @@ public static class Program
 		return true;
 	}
 
-	static IEnumerable Tree(Transform t)
+	static IEnumerable<Transform> Tree(Transform t)
 	{
-		yield return t;
-		for (int i = 0; i < t.childCount; i++)
-			foreach (object c in Tree(t.GetChild(i))) yield return c;
+		return new[] { t }.Concat(Enumerable.Range(0, t.childCount).SelectMany(i => Tree(t.GetChild(i))));
 	}
 
 	/// <summary>Prints the open menus and popups, and every Text a person would see, under the object or in the scene.</summary>
 	static void Show(string under)
 	{
 		GameObject top = under == null ? null : GameObject.Find(under);
-		var all = (top != null ? new[] { top } : Engine.Scene().Where(g => g.transform.parent == null))
-			.SelectMany(g => Tree(g.transform).Cast<Transform>()).Where(t => t.gameObject.activeInHierarchy && Visible(t)).ToList();
+		if (under != null && top == null) Console.WriteLine("no such object: " + under);
+		var all = (under != null ? new[] { top }.Where(g => g != null) : Engine.Scene().Where(g => g.transform.parent == null))
+			.SelectMany(g => Tree(g.transform)).Where(t => t.gameObject.activeInHierarchy && Visible(t)).ToList();
 		foreach (Transform t in all)
 		{
 			CanvasGroup group = t.gameObject.GetComponent<CanvasGroup>();

@@ -29,15 +29,10 @@ public class GoogleMobileAdBanner
 
 public class AndroidAdMobController
 {
-	public string bannersUnitId, interstitialsUnitId;
 	public bool interstitialLoaded;
 
-	public void Init(string adUnitId)
-	{
-		bannersUnitId = adUnitId;
-		Console.WriteLine("ads: admob initialized");
-	}
-	public void SetInterstisialsUnitID(string adUnitId) { interstitialsUnitId = adUnitId; }
+	public void Init(string adUnitId) { Console.WriteLine("ads: admob initialized"); }
+	public void SetInterstisialsUnitID(string adUnitId) { }
 	public void SetGender(GoogleGender gender) { }
 	public void AddKeyword(string keyword) { }
 	public void SetBirthday(int year, AndroidMonth month, int day) { }

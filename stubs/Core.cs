@@ -52,7 +52,6 @@ namespace UnityEngine
 		[NonSerialized] internal bool active = true, asset, persistent;
 		[NonSerialized] internal List<Component> components = new List<Component>();
 
-		public GameObject() : this("New Game Object") { }
 		public GameObject(string name)
 		{
 			this.name = name;
@@ -135,9 +134,7 @@ namespace UnityEngine
 	{
 		[NonSerialized] public GameObject gameObject;
 		public Transform transform { get { return gameObject.transform; } }
-		public string tag { get { return gameObject.tag; } set { gameObject.tag = value; } }
 		public T GetComponent<T>() { return gameObject.GetComponent<T>(); }
-		public Component GetComponent(Type type) { return gameObject.GetComponent(type); }
 		public T GetComponentInChildren<T>() { return gameObject.GetComponentInChildren<T>(); }
 		public T[] GetComponentsInChildren<T>() { return gameObject.GetComponentsInChildren<T>(); }
 		public void SendMessage(string method, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) { gameObject.SendMessage(method, value, options); }
@@ -219,7 +216,7 @@ namespace UnityEngine
 		public static float timeSinceLevelLoad { get; internal set; }
 	}
 
-	public enum KeyCode { None, Escape, Return, Space, Alpha0, Alpha1, Alpha2, Alpha3 }
+	public enum KeyCode { None, Escape, Alpha1, Alpha2 }
 
 	public static class Input
 	{

@@ -73,8 +73,6 @@ namespace UnityEngine
 		public const float Infinity = float.PositiveInfinity;
 		public static int FloorToInt(float f) { return (int)Math.Floor(f); }
 		public static float Min(float a, float b) { return Math.Min(a, b); }
-		public static float Max(float a, float b) { return Math.Max(a, b); }
-		public static float Clamp01(float f) { return Math.Max(0f, Math.Min(1f, f)); }
 	}
 
 	public static class Random
@@ -100,7 +98,6 @@ namespace UnityEngine
 		public static Color white { get { return new Color(1, 1, 1); } }
 		public static Color cyan { get { return new Color(0, 1, 1); } }
 		public static Color red { get { return new Color(1, 0, 0); } }
-		public override string ToString() { return string.Format("RGBA({0:0.000}, {1:0.000}, {2:0.000}, {3:0.000})", r, g, b, a); }
 	}
 
 	public struct Color32

@@ -56,17 +56,13 @@ namespace UnityEngine
 		public void AddClip(AnimationClip clip, string newName) { clip.name = newName; clips.Add(clip); }
 		public AnimationClip GetClip(string name) { return clips.FirstOrDefault(c => c.name == name); }
 		public bool IsPlaying(string name) { return playing != null && playing == name; }
-		public bool Play() { return clip != null && Play(clip.name); }
-		public bool Play(string name)
+		public void CrossFade(string name, float fadeLength = 0.3f)
 		{
-			if (GetClip(name) == null) return false;
+			if (GetClip(name) == null) return;
 			playing = name;
 			playTime = 0;
 			once = wrapMode == WrapMode.Once;
-			return true;
 		}
-		public void CrossFade(string name) { Play(name); }
-		public void CrossFade(string name, float fadeLength) { Play(name); }
 		internal override void Tick()
 		{
 			if (playing == null || !enabled) return;
@@ -90,7 +86,6 @@ namespace UnityEngine
 	public class Renderer : Component
 	{
 		public bool enabled = true;
-		public Material[] materials = new Material[0];
 	}
 	public class MeshRenderer : Renderer { }
 	public class SkinnedMeshRenderer : Renderer { }
@@ -130,10 +125,8 @@ namespace UnityEngine
 	/// </summary>
 	public class ParticleEmitter : Component
 	{
-		public bool emit = true;
 		public float maxEnergy = 2f;
 		public float emissionRate = 10f;
-		public Vector3 localVelocity = Vector3.zero;
 		[NonSerialized] List<Particle> live = new List<Particle>();
 		[NonSerialized] float owed;
 
@@ -162,9 +155,8 @@ namespace UnityEngine
 				}
 				live[i] = p;
 			}
-			if (!emit) return;
 			for (owed += emissionRate * dt; owed >= 1; owed--)
-				live.Add(new Particle { position = transform.position, velocity = transform.rotation * localVelocity, energy = maxEnergy });
+				live.Add(new Particle { position = transform.position, energy = maxEnergy });
 		}
 	}
 }

@@ -22,16 +22,13 @@ namespace UnityEngine
 	public struct RaycastHit
 	{
 		public float distance;
-		public Vector3 point;
 		public Collider collider;
-		public Transform transform { get { return collider.transform; } }
 	}
 
 	public class Collision
 	{
 		public Collider collider;
 		public GameObject gameObject { get { return collider.gameObject; } }
-		public Transform transform { get { return collider.transform; } }
 	}
 
 	public static class Physics
@@ -66,7 +63,7 @@ namespace UnityEngine
 					|| Axis(origin.z, d.z, min.z, max.z, ref near, ref far) < 0) continue;
 				if (near <= 0 || near > far || near > best) continue;
 				best = near;
-				hitInfo = new RaycastHit { distance = near, point = origin + d * near, collider = b };
+				hitInfo = new RaycastHit { distance = near, collider = b };
 			}
 			return hitInfo.collider != null;
 		}
@@ -97,7 +94,6 @@ namespace UnityEngine
 	public struct NavMeshHit
 	{
 		public Vector3 position;
-		public float distance;
 	}
 
 	public enum NavMeshPathStatus { PathComplete, PathPartial, PathInvalid }
@@ -120,9 +116,8 @@ namespace UnityEngine
 		public static bool SamplePosition(Vector3 sourcePosition, out NavMeshHit hit, float maxDistance, int areaMask)
 		{
 			Vector3 p = Nearest(sourcePosition);
-			float d = Vector3.Distance(p, sourcePosition);
-			bool found = d <= maxDistance;
-			hit = new NavMeshHit { position = found ? p : new Vector3(Mathf.Infinity, Mathf.Infinity, Mathf.Infinity), distance = found ? d : Mathf.Infinity };
+			bool found = Vector3.Distance(p, sourcePosition) <= maxDistance;
+			hit = new NavMeshHit { position = found ? p : new Vector3(Mathf.Infinity, Mathf.Infinity, Mathf.Infinity) };
 			return found;
 		}
 

@@ -65,11 +65,7 @@ public static class Scenes
 		Fill();
 	}
 
-	static GameObject Popup()
-	{
-		GameObject popup = Prefab("popup", typeof(RectTransform), typeof(PopUp));
-		return popup;
-	}
+	static GameObject Popup() { return Prefab("popup", typeof(RectTransform), typeof(PopUp)); }
 
 	public static void MainScene()
 	{

@@ -88,20 +88,22 @@ public class GamePlayTests : GameTest
 	public void J20_AWinsResultsCountTheXpUpAndCollectPaysTheRewards()
 	{
 		ToLevel("Spring", "Rifle");
-		Do("Hint ButtonAction", "GamePlayController addBonus 30", "GamePlayController getScore 70", "GamePlayController getTarget 5", "wait 1.2");
+		Do("Hint ButtonAction", "GamePlayController addBonus 30", "GamePlayController getScore 70", "GamePlayController getTarget 5");
+		// The played level, Spring Rifle 1 in GameData.xml, pays 200 cash, 5 gold and 50 XP; the unlocked level 2 pays more.
+		Assert.Contains("analytics: event Game Completed  Rifle Level 1 / Completed", Output("wait 1.2"));
 		Assert.Equal(new[] { "LevelSelection" }, Open());
 		var results = Named("GameUpMenu").GetComponent<GameUp>();
 		Assert.False(results.CollectButtton.activeSelf);
 		Assert.False(GC.LiveDeerObj.activeSelf);
 		Do("wait 3");
-		Assert.Equal("30", results.BonusRewardCash.text);
-		Assert.Equal(PlayerPrefs.GetInt("XpReward") + "/100", results.XPNeededTxt.text);
+		Assert.Equal(new[] { "200", "5", "30" }, new[] { results.LevelRewardCash, results.LevelRewardGold, results.BonusRewardCash }.Select(t => t.text));
+		Assert.Equal("50/100", results.XPNeededTxt.text);
+		Assert.Equal(50, PlayerPrefs.GetInt("curr_xp"));
 		Assert.True(results.CollectButtton.activeSelf);
 		int cash = PlayerPrefs.GetInt("total_cash"), gold = PlayerPrefs.GetInt("total_gold");
-		int reward = PlayerPrefs.GetInt("CashReward"), goldReward = PlayerPrefs.GetInt("GoldReward");
 		Do("GameUpMenu collectReward", "wait 12");
-		Assert.Equal(cash + reward + 30, PlayerPrefs.GetInt("total_cash"));
-		Assert.Equal(gold + goldReward, PlayerPrefs.GetInt("total_gold"));
+		Assert.Equal(cash + 200 + 30, PlayerPrefs.GetInt("total_cash"));
+		Assert.Equal(gold + 5, PlayerPrefs.GetInt("total_gold"));
 		Assert.Equal(70, PlayerPrefs.GetInt("player_score"));
 		Assert.False(GamePlayController.isOver);
 		Assert.False(PlayerPrefs.HasKey("CashReward") || PlayerPrefs.HasKey("LevelBonus") || PlayerPrefs.HasKey("GameStatus"));

@@ -69,6 +69,9 @@ public class LevelTests : GameTest
 	public void J14_TheGunStoreSellsTheLevelsGunAndUnlocksItsSeries()
 	{
 		ToMain();
+		Do("ButtonClickActions actionOfButton GunStore");
+		Assert.DoesNotContain("Exception", Output("GunStore BuyGun"));
+		Assert.Equal(1500, PlayerPrefs.GetInt("total_cash"));
 		Do("UIManager SelectSeason Spring", "UIManager PlayGame");
 		Assert.Equal("Empty Inventory", Popup("popup(Clone)").Title.text);
 		Do("popup(Clone) ButtonAction");
@@ -85,6 +88,12 @@ public class LevelTests : GameTest
 		Do("GunStore BuyGun");
 		Assert.Equal(50, PlayerPrefs.GetInt("total_gold"));
 		Assert.Equal("Marksman", PlayerPrefs.GetString("Sniper_CurrentGunName"));
+		GC.buyFromGold(10);
+		Do("GunStore BuyGun");
+		Assert.Equal(40, PlayerPrefs.GetInt("total_gold"));
+		Assert.Equal("Insufficient Gold", Popup("NotEnoughGold").Title.text);
+		Do("NotEnoughGold ButtonAction");
+		Assert.Equal(new[] { "GameStore" }, Open());
 		Do("UIManager Draw Rifle", "UIManager EquipAction");
 		GC.buyFromCash(700);
 		Do("GunStore BuyGun");

@@ -64,6 +64,20 @@ public class TasksTests : GameTest
 	}
 
 	[Fact]
+	public void J26_AClaimedTaskCountsOnceHoweverOftenMainLoads()
+	{
+		ToMain();
+		PlayerPrefs.SetString("DailyTask3", "Done");
+		Do("DailyTask3 ActionBtn");
+		for (int i = 0; i < 2; i++) { Program.Register(); ToMain(); }
+		Assert.Equal(2, PlayerPrefs.GetInt("TotalDailyTask"));
+		GameConstants.setDailyAllosaurus(3);
+		Do("GameController Hunt", "DailyTask1 ActionBtn");
+		Assert.Equal(1, PlayerPrefs.GetInt("TotalDailyTask"));
+		Assert.Equal("NotDone", PlayerPrefs.GetString("DailyTaskAll"));
+	}
+
+	[Fact]
 	public void J26_ANewDayStartsTheTasksOverAndTheSameDayKeepsThem()
 	{
 		ToMain();

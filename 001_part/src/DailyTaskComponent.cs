@@ -86,9 +86,6 @@ public class DailyTaskComponent : MonoBehaviour {
 				//Update task to again original task with in progress
 				Text txt = btn.GetComponentInChildren<Text>();
 				
-				// Each time this branch runs it takes one from the remaining-task count, so a
-				// claimed countdown task lowers it again when its timer restarts.
-				PlayerPrefs.SetInt("TotalDailyTask",PlayerPrefs.GetInt("TotalDailyTask")-1);
 				taskStatus.text =  string.Format ("{0:0}:{1:00}", 0, 0);
 				bar.fillAmount = 1f;
 				txt.text = "Claimed";

@@ -40,6 +40,9 @@ public class GunStore : MonoBehaviour {
 
 	public void BuyGun()
 	{
+		// Opened from the main menu no gun is shown, and there is nothing to buy.
+		if (gun == null)
+			return;
 		GameController GC = FindObjectOfType<GameController>();
 		bool paid;
 		if (gun.PriceType == "gold")
@@ -59,8 +62,9 @@ public class GunStore : MonoBehaviour {
 		else
 		{
 			GameObject PopUpNew = Instantiate(GC.popup) as GameObject;
-			PopUpNew.name = "NotEnoughCash";
-			PopUpNew.GetComponent<PopUp>().setPopUp("Insufficient Cash", "Do you want to purchase Cash Packs?", "Store", "nocash");
+			string money = gun.PriceType == "gold" ? "Gold" : "Cash";
+			PopUpNew.name = "NotEnough" + money;
+			PopUpNew.GetComponent<PopUp>().setPopUp("Insufficient " + money, "Do you want to purchase " + money + " Packs?", "Store", "nocash");
 			PopUpNew.gameObject.transform.SetParent(GC.gameObject.transform, false);
 		}
 	}

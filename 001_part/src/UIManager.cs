@@ -132,10 +132,9 @@ public class UIManager : MonoBehaviour
         print("Series : " + PlayerPrefs.GetString("GPSeries"));
         print("Level : " + (PlayerPrefs.GetInt(PlayerPrefs.GetString("GPSeason") + PlayerPrefs.GetString("GPSeries") + "_LevelComp")-1));
         print("*************************************************************");
-        // "_LevelComp" holds one more than the highest unlocked level of a season and series, so
-        // the seeded 2 unlocks only level 1. The menu opens on the highest unlocked level: a
-        // stored 5 gives level 4.
-        level = PlayerPrefs.GetInt(PlayerPrefs.GetString("GPSeason") + PlayerPrefs.GetString("GPSeries") + "_LevelComp") - 1;
+        // The menu opens on the level last shown, which is the level last played, so a results
+        // screen shows and pays that level's rewards.
+        level = PlayerPrefs.GetInt(PlayerPrefs.GetString("GPSeason") + PlayerPrefs.GetString("GPSeries") + "_Level");
         PlayerPrefs.SetInt(PlayerPrefs.GetString("GPSeason") + PlayerPrefs.GetString("GPSeries") + "_Level", level);
         // Looked up here because DrawUI on the next line reads AllSeason. A reader carried over by
         // DontDestroyOnLoad is found as well.

@@ -58,14 +58,15 @@ public static class Program
 
 	/// <summary>
 	/// Calls a public method on the object of that name (active first), its components in order and then the
-	/// GameObject itself; with no such object, a public static method of the class of that name.
+	/// GameObject itself; with no such object, a public static method of the class of that name. With no method
+	/// of that name, a public field of that name is set to the argument.
 	/// </summary>
 	static void Call(string[] words)
 	{
 		for (int i = words.Length - 1; i >= 1; i--)
 		{
 			string objectName = string.Join(" ", words.Take(i)), method = words[i];
-			string arg = i + 1 < words.Length ? string.Join(" ", words.Skip(i + 1)) : null;
+			string[] rest = words.Skip(i + 1).ToArray();
 			GameObject go = GameObject.Find(objectName) ?? Engine.Scene().FirstOrDefault(g => g.name == objectName);
 			object[] targets = go != null ? go.GetComponents<Component>().Cast<object>().Concat(new[] { go }).ToArray()
 				: i == 1 ? new object[] { FindType(objectName) }.Where(t => t != null).ToArray() : new object[0];
@@ -74,7 +75,13 @@ public static class Program
 				Type type = target as Type ?? target.GetType();
 				BindingFlags flags = BindingFlags.Public | (target is Type ? BindingFlags.Static | BindingFlags.FlattenHierarchy : BindingFlags.Instance);
 				object[] args = null;
-				MethodInfo m = type.GetMethods(flags).FirstOrDefault(x => x.Name == method && (args = Arguments(x, arg)) != null);
+				MethodInfo m = type.GetMethods(flags).FirstOrDefault(x => x.Name == method && (args = Arguments(x.GetParameters(), rest)) != null);
+				FieldInfo field = type.GetField(method, flags);
+				if (m == null && field != null && rest.Length > 0 && (args = Arguments(new[] { field.FieldType }, rest)) != null)
+				{
+					field.SetValue(target is Type ? null : target, args[0]);
+					return;
+				}
 				if (m == null) continue;
 				object result = Engine.Run(() => m.Invoke(target is Type ? null : target, args));
 				if (result is IEnumerator routine && target is MonoBehaviour mb) mb.StartCoroutine(routine);
@@ -85,14 +92,30 @@ public static class Program
 		Console.WriteLine("no such object and method: " + string.Join(" ", words));
 	}
 
-	/// <summary>The argument converted to the method's first parameter, the rest left at their defaults; null when it does not fit.</summary>
-	static object[] Arguments(MethodInfo m, string arg)
+	static object[] Arguments(ParameterInfo[] ps, string[] rest)
 	{
-		ParameterInfo[] ps = m.GetParameters();
-		if (ps.Count(p => !p.IsOptional) > (arg == null ? 0 : 1) || (arg != null && ps.Length == 0)) return null;
+		if (ps.Count(p => !p.IsOptional) > rest.Length || (rest.Length > 0 && ps.Length == 0)) return null;
+		object[] args = Arguments(ps.Select(p => p.ParameterType).ToArray(), rest);
+		return args?.Select((a, k) => k < rest.Length ? a : ps[k].DefaultValue).ToArray();
+	}
+
+	/// <summary>
+	/// The words converted to the types in order, the last type taking the rest of the line, a Vector3 typed as
+	/// x,y,z; null when they do not fit.
+	/// </summary>
+	static object[] Arguments(Type[] types, string[] rest)
+	{
+		var culture = System.Globalization.CultureInfo.InvariantCulture;
 		try
 		{
-			return ps.Select((p, k) => k == 0 && arg != null ? Convert.ChangeType(arg, p.ParameterType, System.Globalization.CultureInfo.InvariantCulture) : p.DefaultValue).ToArray();
+			return types.Select((t, k) =>
+			{
+				if (k >= rest.Length) return null;
+				string word = k == types.Length - 1 ? string.Join(" ", rest.Skip(k)) : rest[k];
+				if (t != typeof(Vector3)) return Convert.ChangeType(word, t, culture);
+				float[] xyz = word.Split(',').Select(x => float.Parse(x, culture)).ToArray();
+				return xyz.Length == 3 ? new Vector3(xyz[0], xyz[1], xyz[2]) : throw new FormatException();
+			}).ToArray();
 		}
 		catch (FormatException) { return null; }
 		catch (InvalidCastException) { return null; }

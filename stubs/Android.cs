@@ -8,9 +8,9 @@ public class SA_Singleton<T> where T : new()
 	public static T instance { get { return _instance == null ? (_instance = new T()) : _instance; } }
 }
 
-public enum GoogleGender { Unknown, Male, Female }
-public enum AndroidMonth { JANUARY, FEBRUARY, MARCH, APRIL, MAY, JUNE, JULY, AUGUST, SEPTEMBER, OCTOBER, NOVEMBER, DECEMBER }
-public enum GADBannerSize { BANNER, SMART_BANNER }
+public enum GoogleGender { Male }
+public enum AndroidMonth { MARCH }
+public enum GADBannerSize { SMART_BANNER }
 
 public class GoogleMobileAdBanner
 {

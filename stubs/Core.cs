@@ -37,7 +37,6 @@ namespace UnityEngine
 		public static T FindObjectOfType<T>() where T : Object { return (T)FindObjectOfType(typeof(T)); }
 
 		public static T Instantiate<T>(T original) where T : Object { return (T)Engine.Copy(original, null); }
-		public static Object Instantiate(Object original) { return Engine.Copy(original, null); }
 		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
 		{
 			return Engine.Copy(original, t => { t.position = position; t.rotation = rotation; });
@@ -183,7 +182,6 @@ namespace UnityEngine
 			Engine.Resume(co);
 			return co;
 		}
-		public void Invoke(string method, float time) { Engine.invokes.Add(new Engine.Invocation { owner = this, method = method, at = Time.time + time, repeat = -1 }); }
 		public void InvokeRepeating(string method, float time, float repeatRate) { Engine.invokes.Add(new Engine.Invocation { owner = this, method = method, at = Time.time + time, repeat = repeatRate }); }
 	}
 
@@ -216,7 +214,7 @@ namespace UnityEngine
 		public static float timeSinceLevelLoad { get; internal set; }
 	}
 
-	public enum KeyCode { None, Escape, Alpha1, Alpha2 }
+	public enum KeyCode { Escape, Alpha1, Alpha2 }
 
 	public static class Input
 	{
@@ -277,7 +275,7 @@ namespace UnityEngine
 			System.IO.File.WriteAllLines(File, Store.Select(kv => (kv.Value is int ? "i" : kv.Value is float ? "f" : "s") + "\t" + kv.Key + "\t" +
 				(kv.Value is float f ? f.ToString(System.Globalization.CultureInfo.InvariantCulture) : kv.Value.ToString().Replace("\n", "\\n"))));
 		}
-		public static void SetString(string key, string value) { Set(key, value); }
+		public static void SetString(string key, string value) { Set(key, value ?? ""); }
 		public static void SetInt(string key, int value) { Set(key, value); }
 		public static void SetFloat(string key, float value) { Set(key, value); }
 		public static string GetString(string key) { return Store.TryGetValue(key, out object v) && v is string s ? s : ""; }
@@ -506,7 +504,7 @@ namespace UnityEngine
 			for (Type t = from.GetType(); t != typeof(Object); t = t.BaseType)
 				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 				{
-					if (f.IsNotSerialized || !(f.IsPublic || t.Assembly == engine || f.IsDefined(typeof(SerializeField)))) continue;
+					if (f.IsNotSerialized || !(f.IsPublic || t.Assembly == engine)) continue;
 					f.SetValue(to, Remap(f.GetValue(from), map));
 				}
 		}
@@ -548,7 +546,7 @@ namespace UnityEngine
 			{
 				if (inv.owner.destroyed) { invokes.Remove(inv); continue; }
 				if (Time.time < inv.at || !inv.owner.gameObject.activeInHierarchy) continue;
-				if (inv.repeat < 0) invokes.Remove(inv); else inv.at += inv.repeat;
+				inv.at += inv.repeat;
 				Call(inv.owner, inv.method);
 			}
 			foreach (Coroutine co in coroutines.ToList())
@@ -570,20 +568,11 @@ namespace UnityEngine
 		}
 	}
 
-	[AttributeUsage(AttributeTargets.Field)] public class SerializeField : Attribute { }
 	[AttributeUsage(AttributeTargets.Field)] public class HeaderAttribute : Attribute { public HeaderAttribute(string header) { } }
 	[AttributeUsage(AttributeTargets.Field)] public class SpaceAttribute : Attribute { public SpaceAttribute(float height) { } }
 }
 
 namespace UnityEngine.SceneManagement
 {
-	public struct Scene
-	{
-		public string name;
-	}
-
-	public static class SceneManager
-	{
-		public static Scene GetActiveScene() { return new Scene { name = Application.loadedLevelName }; }
-	}
+	public static class SceneManager { }
 }

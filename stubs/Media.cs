@@ -17,7 +17,6 @@ namespace UnityEngine
 
 	public class AudioSource : Behaviour
 	{
-		public AudioClip clip;
 		public bool isPlaying;
 		public AudioClip lastOneShot;
 		public void Play() { isPlaying = true; }
@@ -36,7 +35,7 @@ namespace UnityEngine
 		public void Stop(bool withChildren = true) { foreach (var p in With(withChildren)) p.isPlaying = false; }
 	}
 
-	public enum WrapMode { Default = 0, Once = 1, Loop = 2 }
+	public enum WrapMode { Default = 0, Once = 1 }
 
 	public class AnimationClip : Object
 	{
@@ -110,7 +109,7 @@ namespace UnityEngine
 		public static int sleepTimeout;
 	}
 
-	public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
+	public enum TextAnchor { LowerCenter }
 
 	public struct Particle
 	{

@@ -10,13 +10,12 @@ namespace UnityEngine
 		public bool enabled = true;
 	}
 
-	/// <summary>An axis-aligned box of the given size around the transform's position plus center.</summary>
+	/// <summary>An axis-aligned box of the given size around the transform's position.</summary>
 	public class BoxCollider : Collider
 	{
-		public Vector3 center = Vector3.zero;
 		public Vector3 size = Vector3.one;
-		internal Vector3 Min { get { return transform.position + center - size / 2; } }
-		internal Vector3 Max { get { return transform.position + center + size / 2; } }
+		internal Vector3 Min { get { return transform.position - size / 2; } }
+		internal Vector3 Max { get { return transform.position + size / 2; } }
 	}
 
 	public struct RaycastHit
@@ -28,7 +27,6 @@ namespace UnityEngine
 	public class Collision
 	{
 		public Collider collider;
-		public GameObject gameObject { get { return collider.gameObject; } }
 	}
 
 	public static class Physics

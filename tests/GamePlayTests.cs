@@ -138,13 +138,14 @@ public class GamePlayTests : GameTest
 		Do("Hint ButtonAction", "wait 1");
 		Animal animal = Animals()[0];
 		animal.transform.position = new Vector3(80, 0, 80);
-		Vector3 point = animal.getPos();
+		// A pick that finds no NavMesh point gives Infinity and is tried again, as move does.
+		Vector3 point = Enumerable.Range(0, 100).Select(_ => animal.getPos()).First(p => p.x != Mathf.Infinity);
 		Assert.Equal(25f, animal.walkRadius);
-		if (point.x != Mathf.Infinity) Assert.InRange(Vector3.Distance(point, Vector3.zero), 0, 40);
+		Assert.InRange(Vector3.Distance(point, Vector3.zero), 0, 40);
 		animal.transform.position = new Vector3(10, 0, 0);
-		point = animal.getPos();
+		point = Enumerable.Range(0, 100).Select(_ => animal.getPos()).First(p => p.x != Mathf.Infinity);
 		Assert.Equal(15f, animal.walkRadius);
-		if (point.x != Mathf.Infinity) Assert.InRange(Vector3.Distance(point, animal.transform.position), 0, 25);
+		Assert.InRange(Vector3.Distance(point, animal.transform.position), 0, 25);
 
 		PlayerPrefs.SetString("GPSeries", "Sniper");
 		animal.walkRadius = 40;
@@ -175,8 +176,7 @@ public class GamePlayTests : GameTest
 		Engine.Step();
 		Assert.Equal(0f, animals[2].agent.speed);
 
-		Animal.Alert = true;
-		Do("wait 1.1");
+		Do("Animal Alert True", "wait 1.1");
 		Assert.All(animals.Where(a => a != animals[2]), a => Assert.Equal("run", a.GetComponent<Animation>().playing));
 		Assert.Equal("", PlayerPrefs.GetString("GameStatus"));
 		Do("wait 25");
@@ -217,8 +217,7 @@ public class GamePlayTests : GameTest
 	public void J22_AShortShotTurnsTheCameraOff()
 	{
 		ToLevel("Spring", "Rifle");
-		Named("Target").transform.position = new Vector3(500, 1, 20);
-		Do("Bullet SetActive true");
+		Do("Target set_position 500,1,20", "Bullet SetActive true");
 		var shot = Named("Bullet").GetComponent<Bullet_Preset_Controller>();
 		Assert.False(shot.StartCam || shot.Cam.activeSelf);
 		Assert.Equal(1f, Time.timeScale);

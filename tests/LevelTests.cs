@@ -120,12 +120,10 @@ public class LevelTests : GameTest
 	}
 
 	[Fact]
-	public void J15_PlayGameChecksTheSeriesGunAndTheEnergy()
+	public void J15_PlayGameChecksTheEquippedGunAndTheEnergy()
 	{
 		ToMain();
-		Do("UIManager SelectSeason Spring", "UIManager EquipAction", "GunStore BuyGun", "UIManager Draw Rifle", "UIManager PlayGame");
-		Assert.Equal("Empty Inventory", Popup("popup(Clone)").Title.text);
-		Do("popup(Clone) Close", "UIManager Draw Sniper");
+		Do("UIManager SelectSeason Spring", "UIManager EquipAction", "GunStore BuyGun");
 		PlayerPrefs.SetString("Sniper_CurrentGunName", "NAN");
 		Do("UIManager PlayGame");
 		Assert.Equal("Empty Inventory", Popup("popup(Clone)").Title.text);

@@ -243,7 +243,8 @@ public class MenuTests : GameTest
 		Assert.Equal(new[] { true, false, false }, tutorial.Steps.Select(s => s.activeSelf));
 		Do("TutorialGame OpenStep step_2");
 		Assert.Equal(new[] { false, true, false }, tutorial.Steps.Select(s => s.activeSelf));
-		tutorial.setTutorial("step_3", "PlayButton");
+		Do("TutorialGame setTutorial step_3 PlayButton");
+		Assert.Equal(new[] { false, false, true }, tutorial.Steps.Select(s => s.activeSelf));
 		Assert.Same(tutorial.Steps[2].transform, Named("PlayButton").transform.parent);
 		Do("TutorialGame OpenStep End");
 		Assert.Equal("Done", PlayerPrefs.GetString("Tutorial"));

@@ -76,13 +76,13 @@ public static class Program
 				BindingFlags flags = BindingFlags.Public | (target is Type ? BindingFlags.Static | BindingFlags.FlattenHierarchy : BindingFlags.Instance);
 				object[] args = null;
 				MethodInfo m = type.GetMethods(flags).FirstOrDefault(x => x.Name == method && (args = Arguments(x.GetParameters(), rest)) != null);
-				FieldInfo field = type.GetField(method, flags);
-				if (m == null && field != null && rest.Length > 0 && (args = Arguments(new[] { field.FieldType }, rest)) != null)
+				if (m == null)
 				{
+					FieldInfo field = type.GetField(method, flags);
+					if (field == null || rest.Length == 0 || (args = Arguments(new[] { field.FieldType }, rest)) == null) continue;
 					field.SetValue(target is Type ? null : target, args[0]);
 					return;
 				}
-				if (m == null) continue;
 				object result = Engine.Run(() => m.Invoke(target is Type ? null : target, args));
 				if (result is IEnumerator routine && target is MonoBehaviour mb) mb.StartCoroutine(routine);
 				else if (result != null) Console.WriteLine(result);
@@ -92,6 +92,7 @@ public static class Program
 		Console.WriteLine("no such object and method: " + string.Join(" ", words));
 	}
 
+	/// <summary>The words converted to the method's parameters, those left over at their defaults; null when they do not fit.</summary>
 	static object[] Arguments(ParameterInfo[] ps, string[] rest)
 	{
 		if (ps.Count(p => !p.IsOptional) > rest.Length || (rest.Length > 0 && ps.Length == 0)) return null;

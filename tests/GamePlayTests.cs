@@ -163,7 +163,8 @@ public class GamePlayTests : GameTest
 		Animal[] animals = Animals();
 		Vector3[] start = animals.Select(a => a.transform.position).ToArray();
 		var seen = new System.Collections.Generic.HashSet<string>();
-		for (int i = 0; i < 1800 && !(seen.Contains("walk") && seen.Contains("idle")); i++)
+		System.Func<bool> moved = () => animals.Where((a, n) => Vector3.Distance(a.transform.position, start[n]) > 1).Any();
+		for (int i = 0; i < 1800 && !(seen.Contains("walk") && seen.Contains("idle") && moved()); i++)
 		{
 			Engine.Step();
 			foreach (Animal a in animals) seen.Add(a.GetComponent<Animation>().playing);

@@ -130,7 +130,7 @@ public class UIManager : MonoBehaviour
         print("*************************************************************");
         print("Season : " + PlayerPrefs.GetString("GPSeason"));
         print("Series : " + PlayerPrefs.GetString("GPSeries"));
-        print("Level : " + (PlayerPrefs.GetInt(PlayerPrefs.GetString("GPSeason") + PlayerPrefs.GetString("GPSeries") + "_LevelComp")-1));
+        print("Level : " + PlayerPrefs.GetInt(PlayerPrefs.GetString("GPSeason") + PlayerPrefs.GetString("GPSeries") + "_Level"));
         print("*************************************************************");
         // The menu opens on the level last shown, which is the level last played, so a results
         // screen shows and pays that level's rewards.

@@ -19,6 +19,15 @@ public class GameDataTests : GameTest
 		Assert.Equal(2, level.T_rex);
 		Assert.Equal(new[] { "Sniper", "Rifle" }, reader.AllGuns.ConvertAll(s => s.Name));
 		Assert.Equal("gold", reader.AllGuns[0].listOfGuns[1].PriceType);
+		var culture = System.Globalization.CultureInfo.CurrentCulture;
+		System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+		try
+		{
+			var doc = new System.Xml.XmlDocument();
+			doc.LoadXml("<Level><time>90.5</time></Level>");
+			Assert.Equal(90.5f, new GameDataReader.Levels(doc.DocumentElement).LevelTime);
+		}
+		finally { System.Globalization.CultureInfo.CurrentCulture = culture; }
 
 		Do("ButtonClickActions actionOfButton leaderboard", "Application LoadLevel Main", "wait 0.1");
 		Assert.Same(reader, Find<GameDataReader>());

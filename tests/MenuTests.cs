@@ -129,6 +129,9 @@ public class MenuTests : GameTest
 		Do("GameController UpdateXP 165");
 		Assert.Equal("0/300", Text("GameController/xpText"));
 		Assert.Equal("3", Text("GameController/lvlTxt"));
+		Do("GameController UpdateXP 600");
+		Assert.Equal("300/400", Text("GameController/xpText"));
+		Assert.Equal("4", Text("GameController/lvlTxt"));
 	}
 
 	[Fact]
@@ -271,6 +274,9 @@ public class MenuTests : GameTest
 	[Fact]
 	public void J12_SingletonLivesOnThePersistentManagerAndRunsAfterACoroutine()
 	{
+		// A singleton placed in a scene goes with it; Instance then makes a new one.
+		new GameObject("Placed").AddComponent<GameControllerSingleton>();
+		Program.Register();
 		Do("GameControllerSingleton Instantiate");
 		var manager = GameObject.Find("-SingletonManager");
 		Assert.Same(manager.GetComponent<GameControllerSingleton>(), GameControllerSingleton.Instance);

@@ -35,7 +35,8 @@ public class DailyTaskComponent : MonoBehaviour {
 	private GoogleAnalyticsV4 googleAnalytics;
 
 	/// <summary>
-	/// Stops the completion sound and button change from repeating once a kill target is reached.
+	/// Stops the completion sound and button change from repeating once a kill target is reached,
+	/// until the row is enabled again.
 	/// </summary>
 	bool isKilled =false;public AudioClip clicked,Completed,Collected;
 	/// <summary>
@@ -48,6 +49,7 @@ public class DailyTaskComponent : MonoBehaviour {
 		txt.text ="In Progress";
 				GC = FindObjectOfType (typeof(GameController)) as GameController;
 		btn.interactable =true;
+		isKilled =false;
 	}
 	// Use this for initialization
 			void Start ()

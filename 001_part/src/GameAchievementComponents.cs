@@ -25,15 +25,16 @@ public class GameAchievementComponents : MonoBehaviour {
 	bool isKilled;
 
 	/// <summary>
-	/// Every time the card is enabled, the button is reset to "In Progress" and made clickable.
-	/// Only a later update call puts back "Claim!" or "Claimed", so the update has to run after
-	/// this.
+	/// Every time the card is enabled, the button is reset to "In Progress" and made clickable, and
+	/// a kill card may complete again. Only a later update call puts back "Claim!" or "Claimed", so
+	/// the update has to run after this.
 	/// </summary>
 	void OnEnable(){
 
 		Text btnTitle = btn.GetComponentInChildren<Text>();
 		btnTitle.text = "In Progress";
 		btn.interactable =true;
+		isKilled = false;
 		GC = FindObjectOfType<GameController> ();
 	}
 
@@ -118,9 +119,9 @@ public class GameAchievementComponents : MonoBehaviour {
 			bar.fillAmount = GameConstants.getGameAllosaurus()*1.0f / totalKill;
 			taskStatus.text =GameConstants.getGameAllosaurus().ToString()+"/"+totalKill.ToString();
 			// isKilled stops the completion sound and the "isClaim" flag from firing again on
-			// every later refresh of this card. It is reset only in Start, so re-enabling the card
-			// does not replay them. The level, cash and gold paths have no such guard and replay
-			// the sound on each update.
+			// every later refresh of this card. It is reset in Start and OnEnable, so the refresh
+			// after re-enabling the card puts "Claim!" back. The level, cash and gold paths have no
+			// such guard and replay the sound on each update.
 			if(GameConstants.getGameAllosaurus() >=totalKill && !isKilled){
 				if(PlayerPrefs.GetString(gameObject.name).Equals("NotDone")) {
 					PlayerPrefs.SetString(gameObject.name,"Done");

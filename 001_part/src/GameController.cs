@@ -171,13 +171,13 @@ public class GameController : MonoBehaviour {
 				int XPtoAdd = currentXp - nextTargetXp;
 				PlayerPrefs.SetInt("curr_xp",XPtoAdd);
 				currentXp = PlayerPrefs.GetInt("curr_xp");
-				// Passing 0 redraws the reduced XP; this nested call sees it below the old target
-				// and does not recurse again.
-				setHeaderUI("xp",0);
 				setHeaderUI("lvl",1);
 				
 				TextAsset targetFile = Resources.Load("CustomData/PlayerLevels") as TextAsset;
 				readingXmlData(targetFile.text);
+				// Passing 0 redraws the reduced XP against the new level's need, and carries what
+				// is still over it into the level after.
+				setHeaderUI("xp",0);
 
 				nextTargetXp = xpNeeded;
 				xpText.text = currentXp.ToString()+"/"+nextTargetXp.ToString();

@@ -282,7 +282,7 @@ public class GameDataReader : MonoBehaviour
                 }
                 else if (node.Name.Equals("time"))
                 {
-                    LevelTime = float.Parse(node.InnerText);
+                    LevelTime = float.Parse(node.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                 }
                 else if (node.Name.Equals("special"))
                 {

@@ -325,9 +325,8 @@ public class GamePlayController : MonoBehaviour
             NavMesh.CalculatePath(transform.position, hit.position, -1, path);
             if (path != null)
             {
-                // PathInvalid is not PathPartial, so an invalid path also reaches spawningIt. When
-                // path.status is PathInvalid, the spawn point may not be reachable.
-                if (path.status != NavMeshPathStatus.PathPartial)
+                // Only a complete path spawns here; a partial or invalid one tries another point.
+                if (path.status == NavMeshPathStatus.PathComplete)
                 {
                     spawningIt(hit.position);
                 }

@@ -109,14 +109,15 @@ public class GameUp: MonoBehaviour {
                 XPReward.text = "LvL " + GameC.currentLvl;
                 XPNeededTxt.text = xpBoost.ToString() + "/" + GameC.nextTargetXp.ToString();
                 // The bar fills and the level-up particles play when the bar is full. The
-                // animation stops, and if xpBoost has not reached targetXp the collect button is
-                // never shown.
+                // animation stops there, so the collect button is shown even when xpBoost has not
+                // reached targetXp.
                 if (xpBoost >= GameC.nextTargetXp)
                 {
                     xpBar.fillAmount = 1;
                     isBoost = false;
                     LvLParticles.Play(true);
                     XPReward.text = "LvL " + GameC.currentLvl;
+                    CollectButtton.SetActive(true);
                 }
 
                 if (xpBoost >= targetXp)

@@ -23,7 +23,8 @@ public class Singleton<T> : MonoBehaviour where T : class
 	/// </summary>
 	public static T Instance {
 		get {
-			if(_instance == null)
+			// Compared as a UnityEngine.Object, so a destroyed component counts as missing.
+			if((_instance as Object) == null)
 			_instance = SingletonManager.gameObject.AddComponent(typeof(T)) as T;
 			return _instance;
 		}

@@ -178,10 +178,6 @@ public class GameController : MonoBehaviour {
 				// Passing 0 redraws the reduced XP against the new level's need, and carries what
 				// is still over it into the level after.
 				setHeaderUI("xp",0);
-
-				nextTargetXp = xpNeeded;
-				xpText.text = currentXp.ToString()+"/"+nextTargetXp.ToString();
-				xpBar.fillAmount = (float)currentXp/(float)nextTargetXp ;
 			}
 		}
 		

@@ -182,7 +182,7 @@ public class AllAds : MonoBehaviour
 			{   
 				GameObject gameController = GameObject.FindObjectOfType<GameController>().popup;
 				
-				GameObject timee = (GameObject)Instantiate(gameController);
+				GameObject timee = Instantiate(gameController);
 				timee.GetComponent<PopUp>().setPopUp("Video Reward", "You have been rewarded with 100 Cash.", "CONTINUE", "addreward");
 				timee.name = "VideoCompleted";
 				
@@ -192,7 +192,7 @@ public class AllAds : MonoBehaviour
 			{   
 				GameObject gameController = GameObject.FindObjectOfType<GameController>().popup;
 				
-				GameObject timee = (GameObject)Instantiate(gameController);
+				GameObject timee = Instantiate(gameController);
 				timee.GetComponent<PopUp>().setPopUp("Video Skipped", "You have skipped the video.", "CONTINUE", "ok");
 				timee.name = "VideoSkipped";
 				
@@ -203,7 +203,7 @@ public class AllAds : MonoBehaviour
 			{    
 				GameObject gameController = GameObject.FindObjectOfType<GameController>().popup;
 				
-				GameObject timee = (GameObject)Instantiate(gameController);
+				GameObject timee = Instantiate(gameController);
 				timee.GetComponent<PopUp>().setPopUp("Connection Failure", "Check your internet connection!", "CONTINUE", "ok");
 				timee.name = "VideoFailure";
 				
@@ -240,7 +240,7 @@ public class AllAds : MonoBehaviour
 						if ( adState.Equals("fetched_failed") ) {
 							GameObject gameController = GameObject.FindObjectOfType<GameController>().popup;
 							
-							GameObject timee = (GameObject)Instantiate(gameController);
+							GameObject timee = Instantiate(gameController);
 							timee.GetComponent<PopUp>().setPopUp("Connection Failure", "Check your internet connection!", "CONTINUE", "ok");
 							timee.name = "VideoFailure";
 							
@@ -250,7 +250,7 @@ public class AllAds : MonoBehaviour
 						}
 						if ( adState.Equals("incentivized_result_complete") ) {
 							GameObject gameController = GameObject.FindObjectOfType<GameController>().popup;							
-							GameObject timee = (GameObject)Instantiate(gameController);
+							GameObject timee = Instantiate(gameController);
 							timee.GetComponent<PopUp>().setPopUp("Video Reward", "You have been rewarded with 100 Cash.", "CONTINUE", "addreward");
 							timee.name = "VideoCompleted";						
 							timee.gameObject.transform.SetParent(GameObject.FindObjectOfType<GameController>().gameObject.transform, false);
@@ -258,7 +258,7 @@ public class AllAds : MonoBehaviour
 						}
 						if ( adState.Equals("incentivized_result_incomplete") ) {
 							GameObject gameController = GameObject.FindObjectOfType<GameController>().popup;							
-							GameObject timee = (GameObject)Instantiate(gameController);
+							GameObject timee = Instantiate(gameController);
 							timee.GetComponent<PopUp>().setPopUp("Video Skipped", "You have skipped the video.", "CONTINUE", "ok");
 							timee.name = "VideoSkipped";							
 							timee.gameObject.transform.SetParent(GameObject.FindObjectOfType<GameController>().gameObject.transform, false);							
@@ -271,7 +271,7 @@ public class AllAds : MonoBehaviour
 			else{				
 					GameObject gameController = GameObject.FindObjectOfType<GameController>().popup;
 					
-					GameObject timee = (GameObject)Instantiate(gameController);
+					GameObject timee = Instantiate(gameController);
 					timee.GetComponent<PopUp>().setPopUp("Video Unavailable", "Check your internet connection or Try again later.", "OK", "ok");
 					timee.name = "VideoNotAvailable";
 					

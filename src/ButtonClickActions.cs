@@ -169,7 +169,7 @@ public class ButtonClickActions : MonoBehaviour {
 				}else if (btn_type == "PopUpBeforeVideo")
 				{
 					click();
-					GameObject Popup = Instantiate(GC.popup) as GameObject;
+					GameObject Popup = Instantiate(GC.popup);
 					Popup.name = "WatchVideo";
 					Popup.GetComponent <PopUp> ().setPopUp ("Watch Video!",
 					                                        "Watch Video and get reward of "+

@@ -481,7 +481,7 @@ public class DailyTaskComponent : MonoBehaviour {
 				
 						GameObject pop = GC.popup;
 				
-						GameObject NoTask = Instantiate (pop) as GameObject;
+						GameObject NoTask = Instantiate (pop);
 
 				NoTask.name = "TaskNotDone";
 				
@@ -494,7 +494,7 @@ public class DailyTaskComponent : MonoBehaviour {
 			
 			GameObject pop = GC.popup;
 			
-			GameObject NoTask = Instantiate (pop) as GameObject;
+			GameObject NoTask = Instantiate (pop);
 
 			// The message changes once no daily tasks remain to claim.
 			if (PlayerPrefs.GetInt("TotalDailyTask") <= 0)
@@ -514,7 +514,7 @@ public class DailyTaskComponent : MonoBehaviour {
 			
 			GameObject pop = GC.popup;
 			
-			GameObject NoTask = Instantiate (pop) as GameObject;
+			GameObject NoTask = Instantiate (pop);
 
 
 						  // Any reward type other than cash or gold grants nothing and leaves the

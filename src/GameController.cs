@@ -243,7 +243,7 @@ public class GameController : MonoBehaviour {
 		if(PlayerPrefs.GetString("GameStatus").Equals("GameUp"))
 		{
 			OpenMenu("LevelSelection");
-			GameObject GameUpObject = Instantiate(GameUp) as GameObject;
+			GameObject GameUpObject = Instantiate(GameUp);
 			GameUpObject.name = "GameUpMenu";
 
 			GameUpObject.transform.SetParent(gameObject.transform, false);
@@ -251,7 +251,7 @@ public class GameController : MonoBehaviour {
 		else if(PlayerPrefs.GetString("GameStatus").Equals("GameOver"))
 		{
 			OpenMenu("LevelSelection");
-			GameObject GameOverObject = Instantiate(GameOver) as GameObject;
+			GameObject GameOverObject = Instantiate(GameOver);
 			GameOverObject.name = "GameUp Menu";
 
 			GameOverObject.transform.SetParent(gameObject.transform, false);
@@ -274,7 +274,7 @@ public class GameController : MonoBehaviour {
 		// object is present.
 		if (Input.GetKeyUp (KeyCode.Escape) && !GameObject.Find ("Exit") && !FindObjectOfType<Loading>()) 
 		{
-			GameObject c = Instantiate(popup) as GameObject;
+			GameObject c = Instantiate(popup);
 			c.name = "Exit";
 			c.GetComponent<PopUp>().setPopUp("Exit", "Do you want to exit?", "Yes", "quit");
 			c.GetComponent<RectTransform>().SetParent(transform, false);
@@ -410,7 +410,7 @@ public class GameController : MonoBehaviour {
 				{
 					if (!GameObject.Find ("Exit") && !FindObjectOfType<Loading>()) 
 					{
-						GameObject c = Instantiate(popup) as GameObject;
+						GameObject c = Instantiate(popup);
 						c.name = "Exit";
 						c.GetComponent<RectTransform>().SetParent(transform, false);
 						c.GetComponent<PopUp>().setPopUp("Exit", "Do you want to exit?", "Yes", "quit");
@@ -514,14 +514,14 @@ public class GameController : MonoBehaviour {
 			print("Energy : "+PlayerPrefs.GetInt("curr_energy"));
 			if(PlayerPrefs.GetInt("total_cash") >= 100)
 			{
-				GameObject PopUpNew = Instantiate(popup) as GameObject;
+				GameObject PopUpNew = Instantiate(popup);
 				PopUpNew.name = "EnergyPurchase";
 				PopUpNew.GetComponent<PopUp>().setPopUp("Purchase Energy", "Click 'OK' to purchase 1 Energy for 100 Cash.", "OK", "energyPurchase");
 				PopUpNew.gameObject.transform.SetParent(gameObject.transform, false);
 			}
 			else
 			{
-				GameObject PopUpNew = Instantiate(popup) as GameObject;
+				GameObject PopUpNew = Instantiate(popup);
 				PopUpNew.name = "NotEnoughCash";
 				PopUpNew.GetComponent<PopUp>().setPopUp("Insufficient Cash", "Do you want to purchase Cash Packs?", "Store", "nocash");
 				PopUpNew.gameObject.transform.SetParent(gameObject.transform, false);
@@ -529,7 +529,7 @@ public class GameController : MonoBehaviour {
 		}
 		else
 		{
-			GameObject PopUpNew = Instantiate(popup) as GameObject;
+			GameObject PopUpNew = Instantiate(popup);
 			PopUpNew.name = "EnergyPurchase";
 			PopUpNew.GetComponent<PopUp>().setPopUp("Energy FULL", "Enjoy your hunt!", "OK", "ok");
 			PopUpNew.gameObject.transform.SetParent(gameObject.transform, false);

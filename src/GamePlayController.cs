@@ -580,7 +580,7 @@ public class GamePlayController : MonoBehaviour
 				GetComponent<AudioSource>().PlayOneShot(click);
 			}
             isPause = true;
-            GameObject pauseObj = Instantiate(pauseMenu) as GameObject;
+            GameObject pauseObj = Instantiate(pauseMenu);
             pauseObj.transform.SetParent(CanvasObj.transform, false);
             pauseObj.name = "PauseMenu";
 

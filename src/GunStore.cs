@@ -61,7 +61,7 @@ public class GunStore : MonoBehaviour {
 		}
 		else
 		{
-			GameObject PopUpNew = Instantiate(GC.popup) as GameObject;
+			GameObject PopUpNew = Instantiate(GC.popup);
 			string money = gun.PriceType == "gold" ? "Gold" : "Cash";
 			PopUpNew.name = "NotEnough" + money;
 			PopUpNew.GetComponent<PopUp>().setPopUp("Insufficient " + money, "Do you want to purchase " + money + " Packs?", "Store", "nocash");

@@ -21,7 +21,7 @@ public class AllAds : MonoBehaviour
 		public static AllAds Instance{
 				get {
 						if (_instance == null) {
-								_instance = _instance = FindObjectOfType (typeof(AllAds)) as AllAds;
+								_instance = FindObjectOfType (typeof(AllAds)) as AllAds;
 						}
 			
 						return _instance;
@@ -50,7 +50,7 @@ public class AllAds : MonoBehaviour
 		Advertisement.Initialize ("YOUR_UNITY_ADS_GAME_ID");
 		HeyzapAds.Start("YOUR_HEYZAP_PUBLISHER_ID", HeyzapAds.FLAG_NO_OPTIONS);
 		// Fetch Heyzap videos up front so they can be available when first requested.
-		HeyzappFetch(); 
+		HeyzapFetch(); 
 			GA = FindObjectOfType<GoogleAnalyticsV4> ();
 			if (GA != null) {
 					GA.productName = Application.productName;
@@ -148,7 +148,7 @@ public class AllAds : MonoBehaviour
 				ShowUnityAds();
 			}
 			else{
-				ShowHeyzApp();
+				ShowHeyzap();
 			}
 			
 		}
@@ -161,7 +161,7 @@ public class AllAds : MonoBehaviour
 				showUnityAdRewarded();
 			}
 			else{
-				IncentivizedHeyApp();
+				IncentivizedHeyzap();
 			}
 
 		}
@@ -180,34 +180,28 @@ public class AllAds : MonoBehaviour
 				options.resultCallback = delegate(ShowResult result) {
 			if(result == ShowResult.Finished)
 			{   
-				GameObject gameController = GameObject.FindObjectOfType<GameController>().popup;
+				GameObject popup = Instantiate(GameObject.FindObjectOfType<GameController>().popup);
+				popup.GetComponent<PopUp>().setPopUp("Video Reward", "You have been rewarded with 100 Cash.", "CONTINUE", "addreward");
+				popup.name = "VideoCompleted";
 				
-				GameObject timee = Instantiate(gameController);
-				timee.GetComponent<PopUp>().setPopUp("Video Reward", "You have been rewarded with 100 Cash.", "CONTINUE", "addreward");
-				timee.name = "VideoCompleted";
-				
-				timee.gameObject.transform.SetParent(GameObject.FindObjectOfType<GameController>().gameObject.transform, false);
+				popup.gameObject.transform.SetParent(GameObject.FindObjectOfType<GameController>().gameObject.transform, false);
 			}   
 			if(result == ShowResult.Skipped)
 			{   
-				GameObject gameController = GameObject.FindObjectOfType<GameController>().popup;
+				GameObject popup = Instantiate(GameObject.FindObjectOfType<GameController>().popup);
+				popup.GetComponent<PopUp>().setPopUp("Video Skipped", "You have skipped the video.", "CONTINUE", "ok");
+				popup.name = "VideoSkipped";
 				
-				GameObject timee = Instantiate(gameController);
-				timee.GetComponent<PopUp>().setPopUp("Video Skipped", "You have skipped the video.", "CONTINUE", "ok");
-				timee.name = "VideoSkipped";
-				
-				timee.gameObject.transform.SetParent(GameObject.FindObjectOfType<GameController>().gameObject.transform, false);
+				popup.gameObject.transform.SetParent(GameObject.FindObjectOfType<GameController>().gameObject.transform, false);
 				
 			}   
 			if(result == ShowResult.Failed)
 			{    
-				GameObject gameController = GameObject.FindObjectOfType<GameController>().popup;
+				GameObject popup = Instantiate(GameObject.FindObjectOfType<GameController>().popup);
+				popup.GetComponent<PopUp>().setPopUp("Connection Failure", "Check your internet connection!", "CONTINUE", "ok");
+				popup.name = "VideoFailure";
 				
-				GameObject timee = Instantiate(gameController);
-				timee.GetComponent<PopUp>().setPopUp("Connection Failure", "Check your internet connection!", "CONTINUE", "ok");
-				timee.name = "VideoFailure";
-				
-				timee.gameObject.transform.SetParent(GameObject.FindObjectOfType<GameController>().gameObject.transform, false);
+				popup.gameObject.transform.SetParent(GameObject.FindObjectOfType<GameController>().gameObject.transform, false);
 				
 			}
 				};
@@ -215,53 +209,49 @@ public class AllAds : MonoBehaviour
 
 		}      
 
-		public void HeyzappFetch(){			
+		public void HeyzapFetch(){			
 			HZVideoAd.Fetch ();
 			HZIncentivizedAd.Fetch();
 		}
-		public void ShowHeyzApp(){
+		public void ShowHeyzap(){
 			if(PlayerPrefs.GetString("NoAds")=="true"){
 						return;		
 			}
 			HZInterstitialAd.show ();
 		}
-		public void HZVidoAdsShow(){
+		public void HZVideoAdsShow(){
 				if (HZVideoAd.IsAvailable ()) {
 						HZVideoAd.Show ();
 				}
 
 		}
-		public void IncentivizedHeyApp(){
+		public void IncentivizedHeyzap(){
 			if (HZIncentivizedAd.isAvailable ()) {
 				HZIncentivizedAd.show ();
 				// Heyzap reports outcomes as state strings; only these three produce a popup, and
 				// only a complete video grants the reward.
 				HZIncentivizedAd.AdDisplayListener listener = delegate(string adState, string adTag) {
 						if ( adState.Equals("fetched_failed") ) {
-							GameObject gameController = GameObject.FindObjectOfType<GameController>().popup;
+							GameObject popup = Instantiate(GameObject.FindObjectOfType<GameController>().popup);
+							popup.GetComponent<PopUp>().setPopUp("Connection Failure", "Check your internet connection!", "CONTINUE", "ok");
+							popup.name = "VideoFailure";
 							
-							GameObject timee = Instantiate(gameController);
-							timee.GetComponent<PopUp>().setPopUp("Connection Failure", "Check your internet connection!", "CONTINUE", "ok");
-							timee.name = "VideoFailure";
-							
-							timee.gameObject.transform.SetParent(GameObject.FindObjectOfType<GameController>().gameObject.transform, false);
+							popup.gameObject.transform.SetParent(GameObject.FindObjectOfType<GameController>().gameObject.transform, false);
 						
 						
 						}
 						if ( adState.Equals("incentivized_result_complete") ) {
-							GameObject gameController = GameObject.FindObjectOfType<GameController>().popup;							
-							GameObject timee = Instantiate(gameController);
-							timee.GetComponent<PopUp>().setPopUp("Video Reward", "You have been rewarded with 100 Cash.", "CONTINUE", "addreward");
-							timee.name = "VideoCompleted";						
-							timee.gameObject.transform.SetParent(GameObject.FindObjectOfType<GameController>().gameObject.transform, false);
+							GameObject popup = Instantiate(GameObject.FindObjectOfType<GameController>().popup);
+							popup.GetComponent<PopUp>().setPopUp("Video Reward", "You have been rewarded with 100 Cash.", "CONTINUE", "addreward");
+							popup.name = "VideoCompleted";						
+							popup.gameObject.transform.SetParent(GameObject.FindObjectOfType<GameController>().gameObject.transform, false);
 							
 						}
 						if ( adState.Equals("incentivized_result_incomplete") ) {
-							GameObject gameController = GameObject.FindObjectOfType<GameController>().popup;							
-							GameObject timee = Instantiate(gameController);
-							timee.GetComponent<PopUp>().setPopUp("Video Skipped", "You have skipped the video.", "CONTINUE", "ok");
-							timee.name = "VideoSkipped";							
-							timee.gameObject.transform.SetParent(GameObject.FindObjectOfType<GameController>().gameObject.transform, false);							
+							GameObject popup = Instantiate(GameObject.FindObjectOfType<GameController>().popup);
+							popup.GetComponent<PopUp>().setPopUp("Video Skipped", "You have skipped the video.", "CONTINUE", "ok");
+							popup.name = "VideoSkipped";							
+							popup.gameObject.transform.SetParent(GameObject.FindObjectOfType<GameController>().gameObject.transform, false);							
 						
 						}
 						
@@ -269,13 +259,11 @@ public class AllAds : MonoBehaviour
 				HZIncentivizedAd.setDisplayListener (listener);
 			}
 			else{				
-					GameObject gameController = GameObject.FindObjectOfType<GameController>().popup;
+					GameObject popup = Instantiate(GameObject.FindObjectOfType<GameController>().popup);
+					popup.GetComponent<PopUp>().setPopUp("Video Unavailable", "Check your internet connection or Try again later.", "OK", "ok");
+					popup.name = "VideoNotAvailable";
 					
-					GameObject timee = Instantiate(gameController);
-					timee.GetComponent<PopUp>().setPopUp("Video Unavailable", "Check your internet connection or Try again later.", "OK", "ok");
-					timee.name = "VideoNotAvailable";
-					
-					timee.gameObject.transform.SetParent(GameObject.FindObjectOfType<GameController>().gameObject.transform, false);
+					popup.gameObject.transform.SetParent(GameObject.FindObjectOfType<GameController>().gameObject.transform, false);
 				}
             // Fetch again after every attempt so the next rewarded video can be ready.
             HZIncentivizedAd.fetch();

@@ -416,7 +416,7 @@ public class GamePlayController : MonoBehaviour
         ControllerObj.SetActive(false);
         yield return new WaitForSeconds(1.0f);
 
-        AllAds.Instance.HZVidoAdsShow();
+        AllAds.Instance.HZVideoAdsShow();
 
         showLoadingBar("gameover");
     }

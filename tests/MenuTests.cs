@@ -203,13 +203,13 @@ public class MenuTests : GameTest
 			Advertisement.result = ShowResult.Failed;
 			AllAds.Instance.showUnityAdRewarded();
 			HZIncentivizedAd.outcome = "incentivized_result_incomplete";
-			AllAds.Instance.IncentivizedHeyApp();
+			AllAds.Instance.IncentivizedHeyzap();
 			Do("wait 0.1");
 			Assert.Equal(2, Engine.Scene().Count(g => g.name == "VideoSkipped"));
 			Assert.Equal("Connection Failure", Popup("VideoFailure").Title.text);
 			HZIncentivizedAd.fills = false;
 			HZIncentivizedAd.fetch();
-			AllAds.Instance.IncentivizedHeyApp();
+			AllAds.Instance.IncentivizedHeyzap();
 			Assert.Equal("Video Unavailable", Popup("VideoNotAvailable").Title.text);
 		}
 		finally
@@ -227,15 +227,15 @@ public class MenuTests : GameTest
 	public void J9_GuardedAdsAreSkippedWhenAdsAreRemoved()
 	{
 		ToMain();
-		string shown = Output("AllAds ShowInterstitialAd", "AllAds ShowUnityAds", "AllAds ShowHeyzApp");
+		string shown = Output("AllAds ShowInterstitialAd", "AllAds ShowUnityAds", "AllAds ShowHeyzap");
 		Assert.Contains("ads: interstitial shown", shown);
 		Assert.Contains("ads: unity ad shown", shown);
 		Assert.Contains("ads: heyzap interstitial shown", shown);
 		PlayerPrefs.SetString("NoAds", "true");
 		AllAds.Instance.hideBanner();
-		Assert.Equal("", Output("AllAds showBanner", "AllAds ShowInterstitialAd", "AllAds ShowUnityAds", "AllAds ShowHeyzApp"));
+		Assert.Equal("", Output("AllAds showBanner", "AllAds ShowInterstitialAd", "AllAds ShowUnityAds", "AllAds ShowHeyzap"));
 		Assert.False(AllAds.Instance.isBannerOnScreen());
-		Assert.Contains("ads: heyzap rewarded video shown", Output("AllAds IncentivizedHeyApp"));
+		Assert.Contains("ads: heyzap rewarded video shown", Output("AllAds IncentivizedHeyzap"));
 	}
 
 	[Fact]

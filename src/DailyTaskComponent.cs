@@ -472,49 +472,43 @@ public class DailyTaskComponent : MonoBehaviour {
 		Sound (clicked);
 
         print(PlayerPrefs.GetInt("TotalDailyTask"));
-        var taskObj = PlayerPrefs.GetString(this.gameObject.name);
+        var taskState = PlayerPrefs.GetString(this.gameObject.name);
         // State decides the action: NotDone shows a progress popup, Claimed an already-claimed
         // popup, and Done grants the reward once.
-        if (taskObj.Equals ("NotDone")) {
+        if (taskState.Equals ("NotDone")) {
 
 						GameController GC = FindObjectOfType (typeof(GameController)) as GameController;
 				
-						GameObject pop = GC.popup;
-				
-						GameObject NoTask = Instantiate (pop);
+						GameObject popup = Instantiate (GC.popup);
 
-				NoTask.name = "TaskNotDone";
+				popup.name = "TaskNotDone";
 				
-						NoTask.GetComponent<PopUp> ().setPopUp ("Task is in progress!", "Complete it to claim your reward.", "OK", "ok");
+						popup.GetComponent<PopUp> ().setPopUp ("Task is in progress!", "Complete it to claim your reward.", "OK", "ok");
 				
-						NoTask.gameObject.transform.SetParent (GC.gameObject.transform, false);
+						popup.gameObject.transform.SetParent (GC.gameObject.transform, false);
 				
-				} else if (taskObj.Equals ("Claimed")) {
+				} else if (taskState.Equals ("Claimed")) {
 			GameController GC = FindObjectOfType (typeof(GameController)) as GameController;
 			
-			GameObject pop = GC.popup;
-			
-			GameObject NoTask = Instantiate (pop);
+			GameObject popup = Instantiate (GC.popup);
 
 			// The message changes once no daily tasks remain to claim.
 			if (PlayerPrefs.GetInt("TotalDailyTask") <= 0)
-				NoTask.GetComponent<PopUp> ().setPopUp ("Already Claimed", "You have claimed this reward \n already Come back tomorrow for more", "OK", "ok");
+				popup.GetComponent<PopUp> ().setPopUp ("Already Claimed", "You have claimed this reward \n already Come back tomorrow for more", "OK", "ok");
 				else
-				NoTask.GetComponent<PopUp> ().setPopUp ("Already Claimed", "You have claimed this reward", "OK", "ok");
+				popup.GetComponent<PopUp> ().setPopUp ("Already Claimed", "You have claimed this reward", "OK", "ok");
 
-				NoTask.name = "TaskClaimedDone";
+				popup.name = "TaskClaimedDone";
 			
-			NoTask.gameObject.transform.SetParent (GC.gameObject.transform, false);
+			popup.gameObject.transform.SetParent (GC.gameObject.transform, false);
 			print ("Total daily tasks : _ "+PlayerPrefs.GetString("DailyTaskAll")+" _ "+PlayerPrefs.GetInt("TotalDailyTask").ToString());
 				}
 				
-		else if (taskObj.Equals ("Done")) {
+		else if (taskState.Equals ("Done")) {
 						//Add rewards and set it to claim in player prefs we have task name to refer;
 			GameController GC = FindObjectOfType (typeof(GameController)) as GameController;
 			
-			GameObject pop = GC.popup;
-			
-			GameObject NoTask = Instantiate (pop);
+			GameObject popup = Instantiate (GC.popup);
 
 
 						  // Any reward type other than cash or gold grants nothing and leaves the
@@ -523,18 +517,18 @@ public class DailyTaskComponent : MonoBehaviour {
 								GC.UpdateCash (valueOfReward);
 				string popUpText = "Congrats! You got " + valueOfReward.ToString () + " Cash Reward!";
 				
-				NoTask.GetComponent<PopUp> ().setPopUp ("Task Completed!", popUpText, "CONTINUE", "ok");
+				popup.GetComponent<PopUp> ().setPopUp ("Task Completed!", popUpText, "CONTINUE", "ok");
 							
 							} else if (typeOfReward == "gold") {
 								GC.UpdateGold (valueOfReward);
 				string popUpText = "Congrats! You got " + valueOfReward.ToString () + " Gold Reward!";
 				
-				NoTask.GetComponent<PopUp> ().setPopUp ("Task Completed!", popUpText, "CONTINUE", "ok");
+				popup.GetComponent<PopUp> ().setPopUp ("Task Completed!", popUpText, "CONTINUE", "ok");
 							
 							}
-			NoTask.name = "TaskDone";
+			popup.name = "TaskDone";
 			
-			NoTask.gameObject.transform.SetParent (GC.gameObject.transform, false);
+			popup.gameObject.transform.SetParent (GC.gameObject.transform, false);
 
 						Sound (Collected);
 

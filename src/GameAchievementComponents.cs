@@ -480,23 +480,21 @@ public class GameAchievementComponents : MonoBehaviour {
 		// key that was never set, falls through every branch and the tap does nothing.
 		if (PlayerPrefs.GetString(gameObject.name).Equals("NotDone")) {
 			GameController gc = FindObjectOfType<GameController>();
-			GameObject popup = gc.popup;
 			string message = "Complete it to claim your reward.";
 
-			GameObject p = Instantiate(popup);
-			p.GetComponent<PopUp>().setPopUp("In progress", message, "OK", "ok");
-			p.name = "AchievementNotDone";
-			p.gameObject.transform.SetParent(gc.gameObject.transform, false);
+			GameObject popup = Instantiate(gc.popup);
+			popup.GetComponent<PopUp>().setPopUp("In progress", message, "OK", "ok");
+			popup.name = "AchievementNotDone";
+			popup.gameObject.transform.SetParent(gc.gameObject.transform, false);
 
 		} else if (PlayerPrefs.GetString(gameObject.name).Equals("Claimed")) {
 			GameController gc = FindObjectOfType<GameController>();
-			GameObject popup = gc.popup;
 			string message = "You have unlocked this Achievement.";
 
-			GameObject p = Instantiate(popup);
-			p.GetComponent<PopUp>().setPopUp("Already Unlocked", message, "OK", "ok");
-			p.name = "AchievementClaimedDone";
-			p.gameObject.transform.SetParent(gc.gameObject.transform, false);
+			GameObject popup = Instantiate(gc.popup);
+			popup.GetComponent<PopUp>().setPopUp("Already Unlocked", message, "OK", "ok");
+			popup.name = "AchievementClaimedDone";
+			popup.gameObject.transform.SetParent(gc.gameObject.transform, false);
 
 			if (GameObject.FindWithTag("Tasks").GetComponent<Animator>().GetBool("isClaim")) {
 				GameObject.FindWithTag("Tasks").GetComponent<Animator>().SetBool("isClaim", false);
@@ -505,27 +503,26 @@ public class GameAchievementComponents : MonoBehaviour {
 		} else if (PlayerPrefs.GetString(gameObject.name).Equals("Done")) {
 
 			GameController gc = FindObjectOfType<GameController>();
-			GameObject popup = gc.popup;
 			// The popup is made before the reward type is checked. If TypeOfReward is neither
 			// "cash" nor "gold", it is still parented and shown, but setPopUp is never called and
 			// no reward is paid, though the state still moves to "Claimed".
-			GameObject p =  Instantiate(popup);
+			GameObject popup =  Instantiate(gc.popup);
 
 			if (TypeOfReward == "cash") {
 				gc.UpdateCash(RewardValue);
 				string message = "Congrats! You got " + RewardValue + " Cash Reward!";
 				
-				p.GetComponent<PopUp>().setPopUp("Achievement Unlocked!", message, "CONTINUE", "ok");
+				popup.GetComponent<PopUp>().setPopUp("Achievement Unlocked!", message, "CONTINUE", "ok");
 			} else if (TypeOfReward == "gold") {
 				gc.UpdateGold(RewardValue);
 				string message = "Congrats! You got " + RewardValue + " Gold Reward!";
 				
-				p.GetComponent<PopUp>().setPopUp("Achievement Unlocked!", message, "CONTINUE", "ok");
+				popup.GetComponent<PopUp>().setPopUp("Achievement Unlocked!", message, "CONTINUE", "ok");
 
 
 			}
-			p.name = "AchievementDone";
-			p.gameObject.transform.SetParent(gc.gameObject.transform, false);
+			popup.name = "AchievementDone";
+			popup.gameObject.transform.SetParent(gc.gameObject.transform, false);
 			// Writing "Claimed" right after paying is what keeps the reward one-time. A second tap
 			// then lands in the "Claimed" branch instead of paying again.
 			PlayerPrefs.SetString(gameObject.name, "Claimed");

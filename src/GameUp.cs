@@ -163,10 +163,10 @@ public class GameUp: MonoBehaviour {
         // screens have shown since the last prompt. The count then goes back to 0.
         if (PlayerPrefs.GetString("Review")=="NotDone" && PlayerPrefs.GetInt("ReviewCount") > 2) 
         {
-            GameObject Prefabs = Instantiate(GameC.popup);
-            Prefabs.GetComponent<PopUp>().setPopUp("Do you like the game?",
+            GameObject popup = Instantiate(GameC.popup);
+            popup.GetComponent<PopUp>().setPopUp("Do you like the game?",
                     "Please take a minute of your time to Review our game on the Google Playstore!", "REVIEW", "review");
-            Prefabs.gameObject.transform.SetParent(GameC.gameObject.transform, false);
+            popup.gameObject.transform.SetParent(GameC.gameObject.transform, false);
             PlayerPrefs.SetInt("ReviewCount", 0);
             if (DeerModel != null)
             {

@@ -214,21 +214,21 @@ public class UIManager : MonoBehaviour
         if (!PlayerPrefs.GetString(PlayerPrefs.GetString("GPSeries") + "_Gun").Equals("Unlocked"))
         {
             GC = FindObjectOfType < GameController >();
-            GameObject Poup = Instantiate(GC.popup);
-            Poup.GetComponent<PopUp>().setPopUp("Empty Inventory", "Check your Gun Inventory", "GUN STORE", recommendedGun);
+            GameObject Popup = Instantiate(GC.popup);
+            Popup.GetComponent<PopUp>().setPopUp("Empty Inventory", "Check your Gun Inventory", "GUN STORE", recommendedGun);
 
             // With false, the popup keeps its prefab's local position and scale under the new
             // parent.
-            Poup.gameObject.transform.SetParent(GC.gameObject.transform, false);
+            Popup.gameObject.transform.SetParent(GC.gameObject.transform, false);
             return;
         }
         else if (PlayerPrefs.GetInt("curr_energy") <= 0)
         {
             GC = FindObjectOfType<GameController>();
-            GameObject Poup = Instantiate(GC.popup);
-            Poup.GetComponent<PopUp>().setPopUp("Low Energy", "Do you want to Fill energy? or wait for 15 minutes!", "PURCHASE", "energyLowForPlay");
+            GameObject Popup = Instantiate(GC.popup);
+            Popup.GetComponent<PopUp>().setPopUp("Low Energy", "Do you want to Fill energy? or wait for 15 minutes!", "PURCHASE", "energyLowForPlay");
 
-            Poup.gameObject.transform.SetParent(GC.gameObject.transform, false);
+            Popup.gameObject.transform.SetParent(GC.gameObject.transform, false);
             return;
         }
 
@@ -238,10 +238,10 @@ public class UIManager : MonoBehaviour
             if (PlayerPrefs.GetString("Sniper_CurrentGunName") == "NAN")
             {
                 GC = FindObjectOfType<GameController>();
-                GameObject Poup = Instantiate(GC.popup);
-                Poup.GetComponent<PopUp>().setPopUp("Empty Inventory", "Check your Gun Inventory", "GUN STORE", recommendedGun);
+                GameObject Popup = Instantiate(GC.popup);
+                Popup.GetComponent<PopUp>().setPopUp("Empty Inventory", "Check your Gun Inventory", "GUN STORE", recommendedGun);
 
-                Poup.gameObject.transform.SetParent(GC.gameObject.transform, false);
+                Popup.gameObject.transform.SetParent(GC.gameObject.transform, false);
                 return;
             }
         }
@@ -249,10 +249,10 @@ public class UIManager : MonoBehaviour
         {
             // Every series other than Sniper is checked against the Rifle slot.
             GC = FindObjectOfType<GameController>();
-            GameObject Poup = Instantiate(GC.popup);
-            Poup.GetComponent<PopUp>().setPopUp("Empty Inventory", "Check your Gun Inventory", "GUN STORE", recommendedGun);
+            GameObject Popup = Instantiate(GC.popup);
+            Popup.GetComponent<PopUp>().setPopUp("Empty Inventory", "Check your Gun Inventory", "GUN STORE", recommendedGun);
 
-            Poup.gameObject.transform.SetParent(GC.gameObject.transform, false);
+            Popup.gameObject.transform.SetParent(GC.gameObject.transform, false);
             return;
         }
 

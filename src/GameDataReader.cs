@@ -53,7 +53,7 @@ public class GameDataReader : MonoBehaviour
         // doc.LastChild is the last top-level node, which is the root element when it closes the
         // file. The seasons are the children of its last child.
         XmlNode rootNode = doc.LastChild.LastChild;
-        AllSeason = new List<Seasons>(); ;
+        AllSeason = new List<Seasons>();
         for (int k = 0; k < rootNode.ChildNodes.Count; k++)
         {
             XmlNode SeasonDataNode = rootNode.ChildNodes.Item(k);
@@ -73,9 +73,7 @@ public class GameDataReader : MonoBehaviour
         AllGuns = new List<GunStore>();
         for (int k = 0; k < rootNode.ChildNodes.Count; k++)
         {
-            XmlNode SeasonDataNode = rootNode.ChildNodes.Item(k);
-            GunStore temp = new GunStore(SeasonDataNode);
-            AllGuns.Add(temp);
+            AllGuns.Add(new GunStore(rootNode.ChildNodes.Item(k)));
         }
     }
     [Serializable]
@@ -92,9 +90,7 @@ public class GameDataReader : MonoBehaviour
             for (int i = 0; i < StoreNode.ChildNodes.Count; i++)
             {
                 XmlNode gunNode = StoreNode.ChildNodes.Item(i);
-                MyGuns temp = new MyGuns(gunNode);
-
-                listOfGuns.Add(temp);
+                listOfGuns.Add(new MyGuns(gunNode));
             }
 
         }
@@ -122,7 +118,7 @@ public class GameDataReader : MonoBehaviour
 
                 if (node.Name.Equals("name"))
                 {
-                    Name = node.InnerText.ToString();
+                    Name = node.InnerText;
                 }
                 else if (node.Name.Equals("price_value"))
                 {
@@ -130,7 +126,7 @@ public class GameDataReader : MonoBehaviour
                 }
                 else if (node.Name.Equals("price_type"))
                 {
-                    PriceType = node.InnerText.ToString();
+                    PriceType = node.InnerText;
                 }
                 else if (node.Name.Equals("clip"))
                 {
@@ -167,8 +163,7 @@ public class GameDataReader : MonoBehaviour
             for (int i = 0; i < SeasonDataNode.LastChild.ChildNodes.Count; i++)
             {
                 XmlNode seriesNode = SeasonDataNode.LastChild.ChildNodes.Item(i);
-                Series temp = new Series(seriesNode);
-                listOfSeries.Add(temp);
+                listOfSeries.Add(new Series(seriesNode));
             }
         }
         /// <summary>
@@ -197,8 +192,7 @@ public class GameDataReader : MonoBehaviour
             for (int i = 0; i < seriesNode.ChildNodes.Count; i++)
             {
                 XmlNode levelDataNode = seriesNode.ChildNodes.Item(i);
-                Levels temp = new Levels(levelDataNode);
-                listOfLevels.Add(temp);
+                listOfLevels.Add(new Levels(levelDataNode));
             }
         }
         /// <summary>
@@ -257,7 +251,7 @@ public class GameDataReader : MonoBehaviour
                 }
                 else if (node.Name.Equals("objective"))
                 {
-                    Objective = node.InnerText.ToString();
+                    Objective = node.InnerText;
                 }
                 else if (node.Name.Equals("reward_gold"))
                 {
@@ -270,11 +264,11 @@ public class GameDataReader : MonoBehaviour
 
                 else if (node.Name.Equals("gun"))
                 {
-                    Gun = node.InnerText.ToString();
+                    Gun = node.InnerText;
                 }
                 else if (node.Name.Equals("weather"))
                 {
-                    Weather = node.InnerText.ToString();
+                    Weather = node.InnerText;
                 }
                 else if (node.Name.Equals("xp"))
                 {
@@ -286,11 +280,11 @@ public class GameDataReader : MonoBehaviour
                 }
                 else if (node.Name.Equals("special"))
                 {
-                    Special_target = node.InnerText.ToString();
+                    Special_target = node.InnerText;
                 }
                 else if (node.Name.Equals("attitude"))
                 {
-                    Attitude = node.InnerText.ToString();
+                    Attitude = node.InnerText;
                 }
                 else if (node.Name.Equals("Allosaurus"))
                 {

@@ -14,10 +14,6 @@ public class Singleton<T> : MonoBehaviour where T : class
 		_instance = this as T;
 	}
 
-	static Singleton() {
-
-	}
-
 	/// <summary>
 	/// T must be a Component type, because AddComponent puts it on the persistent manager object.
 	/// </summary>

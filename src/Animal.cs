@@ -34,7 +34,7 @@ public class Animal : MonoBehaviour {
 	public SkinnedMeshRenderer Skin;
 	public GameObject player;
 	GamePlayController GPC;
-	bool stop_cahsing = false;
+	bool stop_chasing = false;
 	int indexOfWalk = 0;
 	int indexOfRun = 0;
 	int indexOfIdle = 0;
@@ -42,7 +42,7 @@ public class Animal : MonoBehaviour {
 	bool isDirectAlert = false;
 	void Start ()
 	{
-		stop_cahsing = false;
+		stop_chasing = false;
 		if (FindObjectOfType<GamePlayController> ()) {
 			GPC = FindObjectOfType<GamePlayController> ();
 		}
@@ -147,7 +147,7 @@ public class Animal : MonoBehaviour {
 		if (Alert) {						
 			if (Attacker) {
 				if (!isDirectAlert) {
-					if (!anim.IsPlaying (runAnim [indexOfRun]) && !stop_cahsing) {
+					if (!anim.IsPlaying (runAnim [indexOfRun]) && !stop_chasing) {
 						anim.clip = anim.GetClip (runAnim [indexOfRun]);
 						anim.CrossFade (runAnim[indexOfRun]);
 						agent.acceleration = 10;
@@ -162,7 +162,7 @@ public class Animal : MonoBehaviour {
 				else
 				{
 					agent.SetDestination (player.transform.position);
-					if (!anim.IsPlaying (runAnim [indexOfRun]) && !stop_cahsing) {
+					if (!anim.IsPlaying (runAnim [indexOfRun]) && !stop_chasing) {
 						anim.clip = anim.GetClip (runAnim [indexOfRun]);
 						anim.CrossFade (runAnim[indexOfRun]);
 						agent.acceleration = 10;
@@ -170,11 +170,11 @@ public class Animal : MonoBehaviour {
 						
 						
 					}
-					// stop_cahsing latches, so the attack and game over start only once.
-					if (Vector3.Distance (gameObject.transform.position, player.transform.position) < attackingDistance && !stop_cahsing) {
+					// stop_chasing latches, so the attack and game over start only once.
+					if (Vector3.Distance (gameObject.transform.position, player.transform.position) < attackingDistance && !stop_chasing) {
 						agent.acceleration = 100;
 						agent.speed = 0;
-						stop_cahsing = true;
+						stop_chasing = true;
 						if(!anim.IsPlaying(attackAnim)){
 							anim.CrossFade (attackAnim);	
 							StartCoroutine (GPC.OnGameOver ());

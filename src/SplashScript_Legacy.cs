@@ -1,7 +1,5 @@
-using System;
 using UnityEngine;
 
-[Serializable]
 public class SplashScript_Legacy : MonoBehaviour
 {
 	public Transform splash;
@@ -11,24 +9,20 @@ public class SplashScript_Legacy : MonoBehaviour
 		// The particles array is a copy, so changes only take effect when it is assigned back
 		// after the loop.
 		Particle[] particles = GetComponent<ParticleEmitter>().particles;
-		var num = 0;
-		while (num < GetComponent<ParticleEmitter>().particleCount)
+		var i = 0;
+		while (i < GetComponent<ParticleEmitter>().particleCount)
 		{
-			if (particles[num].energy <= GetComponent<ParticleEmitter>().maxEnergy)
+			if (particles[i].energy <= GetComponent<ParticleEmitter>().maxEnergy)
 			{
-				num++;
+				i++;
 				continue;
 			}
-			var value = (Transform)Instantiate(splash, particles[num].position, Quaternion.identity);
+			var newSplash = (Transform)Instantiate(splash, particles[i].position, Quaternion.identity);
 			// Zero energy ends the particle, so it cannot splash again next frame.
-			particles[num].energy = 0f;
-			Destroy(value.gameObject, 0.5f);
-			num++;
+			particles[i].energy = 0f;
+			Destroy(newSplash.gameObject, 0.5f);
+			i++;
 		}
 		GetComponent<ParticleEmitter>().particles = particles;
-	}
-
-	public void Main()
-	{
 	}
 }

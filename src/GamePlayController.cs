@@ -320,9 +320,9 @@ public class GamePlayController : MonoBehaviour
         path = new NavMeshPath();
 
         NavMeshHit hit;
-        if (NavMesh.SamplePosition(randomDirection, out hit, walkRadius, -1))
+        if (NavMesh.SamplePosition(randomDirection, out hit, walkRadius, NavMesh.AllAreas))
         {
-            NavMesh.CalculatePath(transform.position, hit.position, -1, path);
+            NavMesh.CalculatePath(transform.position, hit.position, NavMesh.AllAreas, path);
             if (path != null)
             {
                 // Only a complete path spawns here; a partial or invalid one tries another point.

@@ -105,6 +105,7 @@ namespace UnityEngine
 	public static class NavMesh
 	{
 		public const float Half = 100f;
+		public const int AllAreas = -1;
 		static Vector3 Nearest(Vector3 p)
 		{
 			return new Vector3(Math.Max(-Half, Math.Min(Half, p.x)), 0, Math.Max(-Half, Math.Min(Half, p.z)));

@@ -21,7 +21,7 @@ public class Bullet_Preset_Controller : MonoBehaviour {
         // The forward ray at spawn fixes Distance. The slow-motion camera runs only if the first
         // hit is at least 40 units away. With no hit, the camera is turned off and the bullet is
         // destroyed after 5 seconds.
-        if (Physics.Raycast(transform.position, new Vector3(0, 0, 1), out Hit))
+        if (Physics.Raycast(transform.position, Vector3.forward, out Hit))
         {
             Distance = Hit.distance;
 

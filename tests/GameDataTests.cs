@@ -4,7 +4,7 @@ using Xunit;
 public class GameDataTests : GameTest
 {
 	[Fact]
-	public void J28_ReaderLoadsTheShippedDataOnceAndACopyDestroysItself()
+	public void ReaderLoadsTheShippedDataOnceAndACopyDestroysItself()
 	{
 		Do("wait 1");
 		GameDataReader reader = Find<GameDataReader>();

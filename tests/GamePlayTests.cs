@@ -9,7 +9,7 @@ public class GamePlayTests : GameTest
 	static Animal[] Animals() { return Engine.Scene().Select(g => g.GetComponent<Animal>()).Where(a => a != null).ToArray(); }
 
 	[Fact]
-	public void J17_TheTimerRunsOutUnderOneSecondAndTheLevelIsLost()
+	public void TheTimerRunsOutUnderOneSecondAndTheLevelIsLost()
 	{
 		ToLevel("Spring", "Rifle");
 		Do("Hint ButtonAction");
@@ -29,7 +29,7 @@ public class GamePlayTests : GameTest
 	}
 
 	[Fact]
-	public void J18_ReachingTheTargetWinsAndUnlocksTheNextLevel()
+	public void ReachingTheTargetWinsAndUnlocksTheNextLevel()
 	{
 		ToLevel("Spring", "Sniper");
 		Do("Hint ButtonAction", "GamePlayController getScore 150", "GamePlayController addBonus 40", "GamePlayController addBonus 10",
@@ -47,7 +47,7 @@ public class GamePlayTests : GameTest
 	}
 
 	[Fact]
-	public void J18_OnlyWinningTheNewestLevelUnlocksAnotherAndShotgunKillsCountApart()
+	public void OnlyWinningTheNewestLevelUnlocksAnotherAndShotgunKillsCountApart()
 	{
 		PlayerPrefs.SetInt("SpringSniper_LevelComp", 3);
 		ToMain();
@@ -61,7 +61,7 @@ public class GamePlayTests : GameTest
 	}
 
 	[Fact]
-	public void J19_PauseStopsTheTimerAndItsButtonsReplayOrLeave()
+	public void PauseStopsTheTimerAndItsButtonsReplayOrLeave()
 	{
 		ToLevel("Spring", "Rifle");
 		Do("Hint ButtonAction", "wait 2");
@@ -85,7 +85,7 @@ public class GamePlayTests : GameTest
 	}
 
 	[Fact]
-	public void J20_AWinsResultsCountTheXpUpAndCollectPaysTheRewards()
+	public void AWinsResultsCountTheXpUpAndCollectPaysTheRewards()
 	{
 		ToLevel("Spring", "Rifle");
 		Do("Hint ButtonAction", "GamePlayController addBonus 30", "GamePlayController getScore 70", "GamePlayController getTarget 5");
@@ -112,7 +112,7 @@ public class GamePlayTests : GameTest
 	}
 
 	[Fact]
-	public void J20_ALossPaysBonusAndScoreAndEveryThirdResultAsksForAReview()
+	public void ALossPaysBonusAndScoreAndEveryThirdResultAsksForAReview()
 	{
 		PlayerPrefs.SetString("GameStatus", "GameOver");
 		PlayerPrefs.SetInt("LevelBonus", 25);
@@ -132,7 +132,7 @@ public class GamePlayTests : GameTest
 	}
 
 	[Fact]
-	public void J21_AnimalsWanderRoundThemselvesOrThePlayerByTheSeries()
+	public void AnimalsWanderRoundThemselvesOrThePlayerByTheSeries()
 	{
 		ToLevel("Spring", "Rifle");
 		Do("Hint ButtonAction", "wait 1");
@@ -156,7 +156,7 @@ public class GamePlayTests : GameTest
 	}
 
 	[Fact]
-	public void J21_AnimalsWalkAndIdleRunOnAlertAndAttackersEndTheLevel()
+	public void AnimalsWalkAndIdleRunOnAlertAndAttackersEndTheLevel()
 	{
 		ToLevel("Spring", "Sniper");
 		Do("Hint ButtonAction", "wait 0.5");
@@ -187,7 +187,7 @@ public class GamePlayTests : GameTest
 	}
 
 	[Fact]
-	public void J22_ALongShotSlowsTimeFollowsTheBulletAndLeavesTheCameraBehind()
+	public void ALongShotSlowsTimeFollowsTheBulletAndLeavesTheCameraBehind()
 	{
 		ToLevel("Spring", "Rifle");
 		GameObject bullet = Named("Bullet");
@@ -215,7 +215,7 @@ public class GamePlayTests : GameTest
 	}
 
 	[Fact]
-	public void J22_AShortShotTurnsTheCameraOff()
+	public void AShortShotTurnsTheCameraOff()
 	{
 		ToLevel("Spring", "Rifle");
 		Do("Target set_position 500,1,20", "Bullet SetActive true");
@@ -225,7 +225,7 @@ public class GamePlayTests : GameTest
 	}
 
 	[Fact]
-	public void J23_TheSeasonPicksTheSceneryAndKeysStepThroughItClamped()
+	public void TheSeasonPicksTheSceneryAndKeysStepThroughItClamped()
 	{
 		ToLevel("Snow", "Sniper");
 		var scenery = Find<SceneManager>();
@@ -247,7 +247,7 @@ public class GamePlayTests : GameTest
 	}
 
 	[Fact]
-	public void J24_ParticlesThatReachTheGroundSplashOnceAndTheSplashGoes()
+	public void ParticlesThatReachTheGroundSplashOnceAndTheSplashGoes()
 	{
 		ToLevel("Spring", "Rifle");
 		var emitter = Named("Emitter").GetComponent<ParticleEmitter>();

@@ -5,7 +5,7 @@ using Xunit;
 public class LevelTests : GameTest
 {
 	[Fact]
-	public void J13_SeasonButtonOpensLevelSelectionOnARealLevelOfThatSeason()
+	public void SeasonButtonOpensLevelSelectionOnARealLevelOfThatSeason()
 	{
 		ToMain();
 		Do("UIManager SelectSeason Snow");
@@ -30,7 +30,7 @@ public class LevelTests : GameTest
 	}
 
 	[Fact]
-	public void J13_BrowsingWrapsInsideTheUnlockedLevelsAndStoresTheLevelShown()
+	public void BrowsingWrapsInsideTheUnlockedLevelsAndStoresTheLevelShown()
 	{
 		PlayerPrefs.SetInt("SpringSniper_LevelComp", 4);
 		PlayerPrefs.SetInt("SpringRifle_LevelComp", 3);
@@ -52,7 +52,7 @@ public class LevelTests : GameTest
 	}
 
 	[Fact]
-	public void J13_ALockedLevelCannotBePlayed()
+	public void ALockedLevelCannotBePlayed()
 	{
 		ToMain();
 		Do("UIManager SelectSeason Spring", "UIManager EquipAction", "GunStore BuyGun");
@@ -66,7 +66,7 @@ public class LevelTests : GameTest
 	}
 
 	[Fact]
-	public void J14_TheGunStoreSellsTheLevelsGunAndUnlocksItsSeries()
+	public void TheGunStoreSellsTheLevelsGunAndUnlocksItsSeries()
 	{
 		ToMain();
 		Do("ButtonClickActions actionOfButton GunStore");
@@ -103,7 +103,7 @@ public class LevelTests : GameTest
 	}
 
 	[Fact]
-	public void J15_PlayGameSpendsEnergyStoresTheSetupAndLoadsTheLevel()
+	public void PlayGameSpendsEnergyStoresTheSetupAndLoadsTheLevel()
 	{
 		ToMain();
 		Do("UIManager SelectSeason Spring", "UIManager EquipAction", "GunStore BuyGun");
@@ -120,7 +120,7 @@ public class LevelTests : GameTest
 	}
 
 	[Fact]
-	public void J15_PlayGameChecksTheEquippedGunAndTheEnergy()
+	public void PlayGameChecksTheEquippedGunAndTheEnergy()
 	{
 		ToMain();
 		Do("UIManager SelectSeason Spring", "UIManager EquipAction", "GunStore BuyGun");
@@ -136,7 +136,7 @@ public class LevelTests : GameTest
 	}
 
 	[Fact]
-	public void J16_TheLevelStartsPausedBehindTheHintAndSpawnsItsAnimals()
+	public void TheLevelStartsPausedBehindTheHintAndSpawnsItsAnimals()
 	{
 		PlayerPrefs.SetString("Musics", "False");
 		ToLevel("Spring", "Rifle");
@@ -160,7 +160,7 @@ public class LevelTests : GameTest
 	}
 
 	[Fact]
-	public void J16_ASniperLevelCountsOnlyItsSpecialTarget()
+	public void ASniperLevelCountsOnlyItsSpecialTarget()
 	{
 		PlayerPrefs.SetString("Hint", "NotDone");
 		ToLevel("Spring", "Sniper");

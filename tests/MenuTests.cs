@@ -9,7 +9,7 @@ using Xunit;
 public class MenuTests : GameTest
 {
 	[Fact]
-	public void J1_SplashBarFollowsTheLoadOfMainAndTheAdsStart()
+	public void SplashBarFollowsTheLoadOfMainAndTheAdsStart()
 	{
 		var bar = Find<StartGame>().Bar;
 		var fills = new List<float>();
@@ -24,7 +24,7 @@ public class MenuTests : GameTest
 	}
 
 	[Fact]
-	public void J2_FirstStartSeedsThePrefsAndTheHeaderAndASecondStartKeepsThem()
+	public void FirstStartSeedsThePrefsAndTheHeaderAndASecondStartKeepsThem()
 	{
 		ToMain();
 		Assert.Equal(new[] { "1500", "100", "0/100", "1", "0", "Exit" }, new[] { "cashTxt", "goldTxt", "xpText", "lvlTxt", "scoreTxt", "backBtnTxt" }.Select(t => Text("GameController/" + t)));
@@ -41,7 +41,7 @@ public class MenuTests : GameTest
 	}
 
 	[Fact]
-	public void J3_ButtonsAndBackWalkTheMenus()
+	public void ButtonsAndBackWalkTheMenus()
 	{
 		ToMain();
 		var steps = new[] {
@@ -60,7 +60,7 @@ public class MenuTests : GameTest
 	}
 
 	[Fact]
-	public void J3_BackAndEscapeOnTheMainMenuOpenOneExitPopupWhoseYesQuits()
+	public void BackAndEscapeOnTheMainMenuOpenOneExitPopupWhoseYesQuits()
 	{
 		ToMain();
 		string log = Output("key Escape", "key Escape", "ButtonClickActions actionOfButton back");
@@ -74,7 +74,7 @@ public class MenuTests : GameTest
 	}
 
 	[Fact]
-	public void J4_SettingsAreStoredAndApplied()
+	public void SettingsAreStoredAndApplied()
 	{
 		ToMain();
 		var buttons = Find<ButtonClickActions>();
@@ -95,7 +95,7 @@ public class MenuTests : GameTest
 	}
 
 	[Fact]
-	public void J5_GrantsCountUpOnScreenThenStoreTheExactAmount()
+	public void GrantsCountUpOnScreenThenStoreTheExactAmount()
 	{
 		ToMain();
 		Do("ButtonClickActions actionOfButton cash");
@@ -119,7 +119,7 @@ public class MenuTests : GameTest
 	}
 
 	[Fact]
-	public void J5_XpPastTheNeedCarriesOverIntoTheNextLevel()
+	public void XpPastTheNeedCarriesOverIntoTheNextLevel()
 	{
 		ToMain();
 		Do("GameController UpdateXP 90", "GameController UpdateXP 45");
@@ -135,7 +135,7 @@ public class MenuTests : GameTest
 	}
 
 	[Fact]
-	public void J5_EnergySpentBelowZeroResetsAndPurchasesNeedTheMoney()
+	public void EnergySpentBelowZeroResetsAndPurchasesNeedTheMoney()
 	{
 		ToMain();
 		Do("GameController UpdateEnergy 10");
@@ -151,7 +151,7 @@ public class MenuTests : GameTest
 	}
 
 	[Fact]
-	public void J6_PurchaseEnergyShowsFullThenBuysThenSendsToTheStore()
+	public void PurchaseEnergyShowsFullThenBuysThenSendsToTheStore()
 	{
 		ToMain();
 		Do("GameController PurchaseEnergy");
@@ -170,7 +170,7 @@ public class MenuTests : GameTest
 	}
 
 	[Fact]
-	public void J7_LinksOpenTheirPagesAndTheLeaderboardLoadsItsScene()
+	public void LinksOpenTheirPagesAndTheLeaderboardLoadsItsScene()
 	{
 		ToMain();
 		string log = Output("ButtonClickActions actionOfButton rateus", "ButtonClickActions actionOfButton Link1",
@@ -181,7 +181,7 @@ public class MenuTests : GameTest
 	}
 
 	[Fact]
-	public void J8_AWatchedVideoRewards100Cash()
+	public void AWatchedVideoRewards100Cash()
 	{
 		ToMain();
 		Do("ButtonClickActions actionOfButton PopUpBeforeVideo");
@@ -193,7 +193,7 @@ public class MenuTests : GameTest
 	}
 
 	[Fact]
-	public void J8_SkippedFailedAndUnavailableVideosSaySoAndPayNothing()
+	public void SkippedFailedAndUnavailableVideosSaySoAndPayNothing()
 	{
 		ToMain();
 		try
@@ -224,7 +224,7 @@ public class MenuTests : GameTest
 	}
 
 	[Fact]
-	public void J9_GuardedAdsAreSkippedWhenAdsAreRemoved()
+	public void GuardedAdsAreSkippedWhenAdsAreRemoved()
 	{
 		ToMain();
 		string shown = Output("AllAds ShowInterstitialAd", "AllAds ShowUnityAds", "AllAds ShowHeyzap");
@@ -239,7 +239,7 @@ public class MenuTests : GameTest
 	}
 
 	[Fact]
-	public void J10_TutorialStepsAndItsEnd()
+	public void TutorialStepsAndItsEnd()
 	{
 		ToMain();
 		var tutorial = Find<TutorialGame>();
@@ -257,7 +257,7 @@ public class MenuTests : GameTest
 	}
 
 	[Fact]
-	public void J11_EffectsPlayAndStop()
+	public void EffectsPlayAndStop()
 	{
 		ToMain();
 		var effects = Find<UIEffects>();
@@ -272,7 +272,7 @@ public class MenuTests : GameTest
 	static IEnumerator Wait() { yield return new WaitForSeconds(1); }
 
 	[Fact]
-	public void J12_SingletonLivesOnThePersistentManagerAndRunsAfterACoroutine()
+	public void SingletonLivesOnThePersistentManagerAndRunsAfterACoroutine()
 	{
 		// A singleton placed in a scene goes with it; Instance then makes a new one.
 		new GameObject("Placed").AddComponent<GameControllerSingleton>();

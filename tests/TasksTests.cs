@@ -7,7 +7,7 @@ public class TasksTests : GameTest
 	static bool Badge { get { return GameObject.FindWithTag("Tasks").GetComponent<Animator>().GetBool("isClaim"); } }
 
 	[Fact]
-	public void J25_KillCountersAddAndTheDailyOnesReset()
+	public void KillCountersAddAndTheDailyOnesReset()
 	{
 		ToMain();
 		Do("GameConstants setDailyAllosaurus 2", "GameConstants setDailyAllosaurus 1", "GameConstants setGameAllosaurus 3", "GameConstants setDailySpino 1", "GameConstants setGameBronto 4");
@@ -19,7 +19,7 @@ public class TasksTests : GameTest
 	}
 
 	[Fact]
-	public void J26_AKillTaskShowsProgressBecomesClaimableAtItsTargetAndPaysOnce()
+	public void AKillTaskShowsProgressBecomesClaimableAtItsTargetAndPaysOnce()
 	{
 		ToMain();
 		Do("ButtonClickActions actionOfButton game_tasks");
@@ -46,7 +46,7 @@ public class TasksTests : GameTest
 	}
 
 	[Fact]
-	public void J26_TheTimerTaskCountsDownTheDaysPlayTime()
+	public void TheTimerTaskCountsDownTheDaysPlayTime()
 	{
 		ToMain();
 		PlayerPrefs.SetFloat("Timer", 298);
@@ -64,7 +64,7 @@ public class TasksTests : GameTest
 	}
 
 	[Fact]
-	public void J26_AClaimedTaskCountsOnceHoweverOftenMainLoads()
+	public void AClaimedTaskCountsOnceHoweverOftenMainLoads()
 	{
 		ToMain();
 		PlayerPrefs.SetString("DailyTask3", "Done");
@@ -78,7 +78,7 @@ public class TasksTests : GameTest
 	}
 
 	[Fact]
-	public void J26_ANewDayStartsTheTasksOverAndTheSameDayKeepsThem()
+	public void ANewDayStartsTheTasksOverAndTheSameDayKeepsThem()
 	{
 		ToMain();
 		PlayerPrefs.SetString("DailyTask1", "Claimed");
@@ -101,7 +101,7 @@ public class TasksTests : GameTest
 	}
 
 	[Fact]
-	public void J27_AchievementsShowProgressPayOnceAndRefreshOnUpdateRecords()
+	public void AchievementsShowProgressPayOnceAndRefreshOnUpdateRecords()
 	{
 		PlayerPrefs.SetInt("total_cash", 5000);
 		ToMain();

@@ -135,7 +135,6 @@ public class UIManager : MonoBehaviour
         // The menu opens on the level last shown, which is the level last played, so a results
         // screen shows and pays that level's rewards.
         level = PlayerPrefs.GetInt(PlayerPrefs.GetString("GPSeason") + PlayerPrefs.GetString("GPSeries") + "_Level");
-        PlayerPrefs.SetInt(PlayerPrefs.GetString("GPSeason") + PlayerPrefs.GetString("GPSeries") + "_Level", level);
         // Looked up here because DrawUI on the next line reads AllSeason. A reader carried over by
         // DontDestroyOnLoad is found as well.
         GameData = FindObjectOfType<GameDataReader>();
